@@ -66,7 +66,7 @@ public class Common : DataBehaviour {
 
     void Start()
     {
-        UnityAds.Init(unityAdsAndroid);
+        UnityAds.Init(unityAdsAndroid, false);
 
         _themes[0] = true;
 
@@ -295,6 +295,7 @@ public class Common : DataBehaviour {
             else
             {
                 amount = UnityEngine.Random.Range(50, 201);
+                earnMoney(amount);
             }
 
             _luck.val = 0;

@@ -1,0 +1,59 @@
+/*
+ * Cloud save. A DataBehaviour packs its state in length() bytes; while it is enabled, each change
+ * reported through register_onchange writes those bytes to the saved-game slot named after its
+ * class, and a game-services sign-in passes the slot's bytes, when there are any, to sync.
+ */
+using System;
+using UnityEngine;
+
+namespace Cloud
+{
+	/// <summary>
+	/// Layout version of the bytes a sync reads (a single layout so far).
+	/// </summary>
+	public class DataVersion
+	{
+		public int version = 1;
+	}
+
+	public abstract class DataBehaviour : MonoBehaviour
+	{
+		private bool registered;
+
+		public abstract int length();
+		public abstract void fill(byte[] data, int start);
+		public abstract void sync(byte[] data, int start, int size, DataVersion exVersion);
+		public abstract void register_onchange(Action onchange);
+
+		protected virtual void OnEnable()
+		{
+			if(!registered)
+			{
+				registered = true;
+				register_onchange(Save);
+			}
+			CollectionEventManager.eventGameServices_onSignInSucceeded += Load;
+		}
+
+		protected virtual void OnDisable()
+		{
+			CollectionEventManager.eventGameServices_onSignInSucceeded -= Load;
+		}
+
+		private void Save()
+		{
+			if(!enabled || !gameObject.activeInHierarchy)
+				return;
+			byte[] data = new byte[length()];
+			fill(data, 0);
+			SavedGame.Write(GetType().Name, data);
+		}
+
+		private void Load()
+		{
+			byte[] data = SavedGame.Read(GetType().Name);
+			if(data != null && data.Length > 0)
+				sync(data, 0, data.Length, new DataVersion());
+		}
+	}
+}
