@@ -26,6 +26,8 @@ public static class Commands
                 case "click":
                     var go = Find(rest);
                     if (go == null) break;
+                    var sel = go.GetComponent<Selectable>();
+                    if (sel != null && !sel.interactable) Out("note: " + rest + " is disabled");
                     EngineHost.Click(go);
                     EngineHost.Step();
                     break;
@@ -106,6 +108,7 @@ public static class Commands
         foreach (var r in Scene.Roots) Walk(r.transform, r.name, 1);
         if (Time.timeScale == 0) Out("time: paused");
         var gm = GameManager.Instance;
+        if (gm == null) return;
         foreach (var (name, c) in new (string, Component)[] { ("ball", gm.ball), ("racket", gm.racket) })
         {
             var pos = c.GetComponent<RectTransform>().anchoredPosition;
@@ -123,7 +126,7 @@ public static class Commands
             Out(path + ": " + tx.text);
         var ri = t.GetComponent<RawImage>();
         if (ri != null && ri.enabled && ri.texture != null && ri.color.a > 0)
-            Out(path + ": texture " + (ri.texture.name ?? "") + " " + ri.texture.width + "x" + ri.texture.height);
+            Out(path + ": texture " + (string.IsNullOrEmpty(ri.texture.name) ? "" : ri.texture.name + " ") + ri.texture.width + "x" + ri.texture.height);
         var seen = new Dictionary<string, int>();
         foreach (var c in Kids(t))
         {

@@ -49,7 +49,6 @@ public class Gift : Panel{
 	void Update () {
         if (Input.GetKeyDown(KeyCode.Escape) ) {
             if (state == State.End) {
-                GameUIManager.Instance.GameOver();
                 return;
             }
         }
@@ -177,7 +176,6 @@ public class Gift : Panel{
     public override void Show() {
         piece = Common.Instance.getGift();
         Init();
-        Panel.nbMoving--;
         base.Show();
     }
 

@@ -32,6 +32,7 @@ public class LogoAnim : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
+		tps = 0;
 		for(int i = 0; i < tp.Length; i ++)
 		{
 			if(!tp[i].isPlaying)
