@@ -111,7 +111,7 @@ public static class Commands
         if (gm == null) return;
         foreach (var (name, c) in new (string, Component)[] { ("ball", gm.ball), ("racket", gm.racket) })
         {
-            var pos = c.GetComponent<RectTransform>().anchoredPosition;
+            var pos = c.transform.localPosition; // from the screen centre
             Out(name + ": " + pos.x.ToString("0", CultureInfo.InvariantCulture) + " " +
                 pos.y.ToString("0", CultureInfo.InvariantCulture) + (c.gameObject.activeInHierarchy ? "" : " (hidden)"));
         }

@@ -87,8 +87,20 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta;
         public Vector2 anchorMin = new Vector2(.5f, .5f), anchorMax = new Vector2(.5f, .5f), pivot = new Vector2(.5f, .5f);
-        /// <summary>The local x, y (anchors are not applied).</summary>
-        public Vector2 anchoredPosition { get => new Vector2(lp.x, lp.y); set => lp = new Vector3(value.x, value.y, lp.z); }
+        /// <summary>The pivot's local x, y from the anchor point (between anchorMin and anchorMax, by the
+        /// pivot) in the parent's rect; with the default centred anchors, the local x, y.</summary>
+        public Vector2 anchoredPosition
+        {
+            get { var a = AnchorPoint(); return new Vector2(lp.x - a.x, lp.y - a.y); }
+            set { var a = AnchorPoint(); lp = new Vector3(a.x + value.x, a.y + value.y, lp.z); }
+        }
+        Vector2 AnchorPoint()
+        {
+            if (!(p is RectTransform pr)) return Vector2.zero;
+            Rect r = pr.rect;
+            return new Vector2(r.x + Mathf.Lerp(anchorMin.x, anchorMax.x, pivot.x) * r.width,
+                r.y + Mathf.Lerp(anchorMin.y, anchorMax.y, pivot.y) * r.height);
+        }
         /// <summary>sizeDelta wide and high, placed around the pivot.</summary>
         public Rect rect => new Rect(0f - pivot.x * sizeDelta.x, 0f - pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 

@@ -1,0 +1,340 @@
+// The rules the jobs rest on, related cases grouped.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.UI;
+using Xunit;
+using static P;
+
+public class RuleTests : GameTest
+{
+    [Fact]
+    public void Game_DifficultyCurvesAndThresholds()
+    {
+        var g = new Game();
+        void Is(float speed, int fixe, int thrown, float force, bool rotate, bool move)
+        {
+            Near(speed, g.speed, 1e-3f); Assert.Equal(fixe, g.nbFixeObjects); Assert.Equal(thrown, g.nbThrowingObjects);
+            Near(force, g.throwingForce, 1e-3f); Assert.Equal((rotate, move), (g.canRotate, g.canMove));
+        }
+        Is(20, 10, 0, 7, false, false);
+        g.increaseDifficulty(500); Is(24, 12, 0, 8.5f, false, false);
+        g.increaseDifficulty(501); Assert.True(g.canRotate);
+        g.increaseDifficulty(1000); Is(28, 14, 1, 10, true, false);
+        g.increaseDifficulty(1001); Assert.True(g.canMove);
+        g.increaseDifficulty(0); Is(20, 10, 0, 7, true, true); // once reached, kept for the round
+        g.increaseDifficulty(10000); Is(100, 50, 10, 37, true, true);
+    }
+
+    [Fact]
+    public void Game_DifficultyAppliedInPlay_ObstaclesRotateAndSlideAfterThresholds()
+    {
+        Start();
+        Round();
+        Assert.True(Until(() => GM.score.distance > 2000, 120), "distance " + GM.score.distance);
+        Assert.True(FixeObject.CAN_ROTATE && FixeObject.CAN_MOVE);
+        Assert.Equal(GM.game.throwingForce, ThrowableObject.FORCE);
+        Do("wait 5");
+        var falling = UnityEngine.Object.FindObjectsOfType<FixeObject>().Where(f => f.isFalling).ToList();
+        Assert.Contains(falling, f => f.GetComponent<TweenRotation>().effect == Tween.Effect.Loop);
+        Assert.Contains(falling, f => { var tp = f.GetComponent<TweenPosition>(); return tp.to.x != tp.from.x; });
+    }
+
+    [Fact]
+    public void Score_DistanceRebondReset()
+    {
+        var s = new Score();
+        int dist = -1, reb = -1;
+        s.OnDistanceChanged = d => dist = d;
+        s.OnRebondChanged = r => reb = r;
+        s.add(0.6f);
+        Assert.Equal(1, s.add(0.6f));
+        Assert.Equal(1, dist);
+        Assert.Equal(1, s.incrementRebond());
+        Assert.Equal(2, s.incrementRebond());
+        s.add(0);
+        Assert.Equal((1, 2), (s.distance, reb));
+        Assert.Equal(0, s.reset());
+        Assert.Equal((0, 0, 0, 0), (s.distance, s.rebond, dist, reb));
+    }
+
+    [Fact]
+    public void Common_GiftDraw_LuckThemeOrCoinsAndDelay()
+    {
+        Start();
+        var giftOnly = ThemeManager.Instance.themes.Select((t, i) => (t, i)).Where(p => p.t.winByGift).Select(p => p.i).ToList();
+        int money = C.money;
+        int a = C.getGift();
+        Assert.InRange(a, 10, 50);
+        Assert.Equal((money + a, 2), (C.money, C._luck.val));
+        Near(5, (float)C.restTime.TotalMinutes, 0.05f);
+        var won = new List<int>();
+        for (int k = 0; k < giftOnly.Count; k++)
+        {
+            C._luck.val = 50;
+            money = C.money;
+            a = C.getGift();
+            Assert.Equal((money, 0), (C.money, C._luck.val));
+            Assert.True(C.isUnlocked(-a) && giftOnly.Contains(-a) && !won.Contains(-a));
+            won.Add(-a);
+        }
+        C._luck.val = 50; // every gift-only theme owned: coins
+        a = C.getGift();
+        Assert.InRange(a, 50, 200);
+        Assert.Equal(money + a, C.money);
+        Assert.Equal(0, C._luck.val);
+        C._giftOpened.val = 40;
+        C.getGift();
+        Near(144, (float)C.restTime.TotalMinutes, 0.05f);
+        var n = LocalNotif.I.scheduled.Last();
+        Assert.Equal(("Gift/41", C.nextGift), (n.id, n.date));
+    }
+
+    [Fact]
+    public void Common_CloudFillAndSyncMerge()
+    {
+        Start();
+        C.earnMoney(300); // local: 300 coins + theme 0 = worth 400
+        var data = new byte[C.length()];
+        C.fill(data, 0);
+        Assert.Equal(204, data.Length);
+        Assert.Equal(1, data[0]);
+        Assert.Equal(0, data.Take(200).Skip(1).Sum(b => b));
+        Assert.Equal(300, BitConverter.ToInt32(data, 200));
+        byte[] Slot(int coins, params int[] themes)
+        {
+            var d = new byte[204];
+            foreach (var t in themes) d[t] = 1;
+            BitConverter.GetBytes(coins).CopyTo(d, 200);
+            return d;
+        }
+        C.sync(Slot(250, 0, 2, 5), 0, 204, new Cloud.DataVersion()); // 550 > 400: the slot's coins
+        Assert.Equal(250, C.money);
+        Assert.True(new[] { 0, 2, 5 }.All(C.isUnlocked));
+        C.sync(Slot(400, 7), 0, 204, new Cloud.DataVersion());       // 500 < 550: coins kept, themes joined
+        Assert.Equal(250, C.money);
+        Assert.True(new[] { 0, 2, 5, 7 }.All(C.isUnlocked));
+        C.sync(Slot(550, 1), 0, 204, new Cloud.DataVersion());       // 650 = 650: kept
+        Assert.Equal(250, C.money);
+        Assert.True(C.isUnlocked(1));
+    }
+
+    [Fact]
+    public void Common_SpendingAndBestScore()
+    {
+        Start();
+        C.earnMoney(150);
+        Assert.True(C.spendMoney(100));
+        Assert.Equal((50, 150), (C.money, C.lastMoney));
+        Assert.False(C.spendMoney(60));
+        Assert.Equal((50, 150), (C.money, C.lastMoney));
+        Assert.True(C.spendMoney(50));
+        Assert.Equal(0, C.money);
+        C.bestScore = 10;
+        C.bestScore = 5;
+        Assert.Equal(10, C.bestScore);
+        C.bestScore = 12;
+        Assert.Equal(12, C.bestScore);
+    }
+
+    [Fact]
+    public void ItemShop_BuyBranches()
+    {
+        Start();
+        C.earnMoney(150);
+        UI.Shop();
+        Do("wait 1.5");
+        var tiles = Get<ItemShop[]>(UnityEngine.Object.FindObjectOfType<ShopGenerator>(), "listItem");
+        Assert.Same(tiles[0], ItemShop.current);
+        tiles[1].buy(); // locked, enough coins: bought and selected
+        Assert.Equal((50, 1, true), (C.money, C.currentTheme, C.isUnlocked(1)));
+        Assert.Same(tiles[1], ItemShop.current);
+        Seen("Play buy");
+        tiles[0].buy(); // owned: selected, nothing spent
+        Assert.Equal((50, 0), (C.money, C.currentTheme));
+        Assert.Same(tiles[0], ItemShop.current);
+        tiles[2].buy(); // too few coins: no-money sound and the video offer
+        Assert.Equal((50, false), (C.money, C.isUnlocked(2)));
+        Assert.Same(tiles[0], ItemShop.current);
+        Seen("Play noMoney");
+        Assert.True(PopUp.Instance.isOpen && PopUp.Instance.watchVideo.activeSelf);
+        Do("click Canvas/PopUp/WatchVideo/No", "wait 1");
+        Assert.False(PopUp.Instance.isOpen);
+        Advertisement.Reset(); // no ad ready: no offer
+        tiles[2].buy();
+        Assert.False(PopUp.Instance.isOpen);
+        C.earnMoney(500);
+        int gift = ThemeManager.Instance.themes.FindIndex(t => t.winByGift);
+        tiles[gift].buy(); // gift-only: nothing
+        Assert.Equal((550, false), (C.money, C.isUnlocked(gift)));
+        Assert.Same(tiles[0], ItemShop.current);
+    }
+
+    [Fact]
+    public void GameUIManager_BackMapsEachPanel()
+    {
+        Start();
+        void Back(Action open, string from, string to)
+        {
+            open?.Invoke();
+            Do("wait 2");
+            Assert.Equal(from, Current);
+            Do("back", "wait 2");
+            Assert.Equal(to, Current);
+        }
+        Back(UI.Settings, "Settings", "Home");
+        Back(UI.GPGS, "Services", "Home");
+        Back(null, "Home", "Quit");
+        Back(null, "Quit", "Home");
+        Back(UI.Shop, "Shop", "GameOver");
+        Back(UI.Gift, "Gift", "GameOver");
+        PopUp.Instance.ShowAsk4Rate(); // an open pop-up takes the key
+        Back(null, "GameOver", "GameOver");
+        Assert.False(PopUp.Instance.isOpen);
+        Back(null, "GameOver", "GameUI");
+    }
+
+    [Fact]
+    public void GameUIManager_BackIgnoredWhilePanelsMove_AlsoAfterTheGiftPanel()
+    {
+        Start();
+        UI.GameOver();
+        Do("wait 2");
+        Do("click Canvas/GameOver/Gift", "wait 2", "back", "wait 2");
+        Assert.Equal(("GameOver", 0), (Current, NbMoving));
+        Do("click Canvas/GameOver/Shop", "back", "wait 2");
+        Assert.Equal("Shop", Current);
+    }
+
+    [Fact]
+    public void StartButton_PauseDropsTutorialAndRestartsCountdown()
+    {
+        Start();
+        Do("click Canvas/PlayButton", "wait 1");
+        Assert.True(PopUp.Instance.isOpen);
+        Do("pause", "wait 0.5"); // the app goes to the background during the tutorial
+        Assert.False(PopUp.Instance.isOpen);
+        Assert.Equal(1, Time.timeScale);
+        string Count() => Text("Canvas/PlayButton/Count");
+        Assert.True(Until(() => Count() == "1"));
+        Do("wait 0.5", "back");
+        Assert.Equal("3", Count());
+        Do("wait 0.95");
+        Assert.Equal("3", Count());
+        Do("wait 0.1");
+        Assert.Equal("2", Count());
+        Assert.True(Until(() => GM.isPlaying));
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void MoneyLabel_StepsTowardTheMoney()
+    {
+        Start();
+        UI.Shop();
+        Do("wait 1.5");
+        var shown = new List<int>();
+        void Watch(int want)
+        {
+            shown.Clear();
+            Until(() => { int v = int.Parse(Text("Canvas/Shop/Coins")); if (shown.LastOrDefault(-1) != v) shown.Add(v); return v == want && Time.time > 0; }, 4);
+        }
+        float t0 = Time.time;
+        C.earnMoney(15);
+        Assert.Equal("+15", Text("Canvas/Shop/Coins/Gain"));
+        Watch(15);
+        Assert.Equal(Enumerable.Range(0, 16), shown);
+        Assert.InRange(Time.time - t0, 1.3f, 1.7f); // 0.5 s fade in, then a coin every 1/15 s
+        C.spendMoney(10);
+        Assert.Equal("-10", Text("Canvas/Shop/Coins/Gain"));
+        Watch(5);
+        Assert.Equal(Enumerable.Range(5, 11).Reverse(), shown);
+    }
+
+    [Fact]
+    public void Achievements_PlainAtMaximum_IncrementalNewStepsOnceSyncedEvery5s()
+    {
+        Start(); // signed in; the achievement state loads at 5 s
+        AchievmentPlayerPref.shared.observers[0].maximum = 3;
+        C.incrementGamePlayed();
+        C.incrementGamePlayed();
+        Do("wait 4.5");
+        NotSeen("submitAchievementIncrement");
+        Do("wait 5");
+        Seen("submitAchievementIncrement achievement.games_played +2 2/50");
+        NotSeen("submitAchievement achievement.first_game");
+        C.incrementGamePlayed();
+        Do("wait 1");
+        Assert.Equal(1, Out.Count(l => l.Contains("submitAchievementIncrement")));
+        Do("wait 4");
+        Seen("submitAchievement achievement.first_game unlocked");
+        Seen("submitAchievementIncrement achievement.games_played +1 3/50");
+        C._gamePlayed.val = 60;
+        C._gamePlayed.val = 61;
+        Do("wait 5");
+        Seen("submitAchievementIncrement achievement.games_played +47 50/50 unlocked");
+        Do("wait 5");
+        Assert.Equal(3, Out.Count(l => l.Contains("submitAchievementIncrement")));
+    }
+
+    [Fact]
+    public void ABTesting_DrawnByShares_KeptOnceDrawn()
+    {
+        Start();
+        ABTesting Draw(params int[] shares)
+        {
+            var go = new GameObject("AB");
+            go.SetActive(false);
+            var ab = go.AddComponent<ABTesting>();
+            ab.ngroups = shares.Length;
+            ab.repartitions = shares;
+            ab.version = "2";
+            go.SetActive(true);
+            return ab;
+        }
+        int zero = 0;
+        for (int i = 0; i < 300; i++)
+        {
+            PlayerPrefs.DeleteKey("abtesting_group");
+            if (Draw(70, 30).group == 0) zero++;
+        }
+        Assert.InRange(zero, 185, 235);
+        PlayerPrefs.DeleteKey("abtesting_group");
+        Assert.Equal(1, Draw(0, 100).group);
+        PlayerPrefs.SetInt("abtesting_group", 0);
+        Out.Clear();
+        Assert.Equal(0, Draw(0, 100).group); // group 0, once drawn, is kept
+        Seen("track ABTesting/group0/version2");
+    }
+
+    [Fact]
+    public void ColorHsl_BothWays_PrimariesGreysAndAlpha()
+    {
+        foreach (var (c, h, s, l) in new[] { (new Color(1, 0, 0), 0, 1f, .5f), (new Color(1, 1, 0), 60, 1, .5f),
+            (new Color(0, .5f, 0), 120, 1, .25f), (new Color(.5f, 1, 1), 180, 1, .75f), (new Color(0, 0, 1), 240, 1, .5f),
+            (new Color(1, 0, 1), 300, 1, .5f), (new Color(.5f, .5f, .5f), 0, 0, .5f), (Color.white, 0, 0, 1), (Color.black, 0, 0, 0) })
+        {
+            var x = new ColorHsl(new Color(c.r, c.g, c.b, .3f));
+            Assert.Equal((h, s, l, .3f), (x.h, x.s, x.l, x.a));
+            var back = new ColorHsl(h, s, l, .3f).getRGBColor();
+            Same(c, back);
+            Assert.Equal(.3f, back.a);
+        }
+    }
+
+    [Fact]
+    public void PlayerPreferences_KeptAcrossRestart()
+    {
+        Start();
+        var next = new DateTime(2031, 2, 3, 4, 5, 6, 789);
+        C.earnMoney(42); C.bestScore = 17; C.incrementGamePlayed(); C.unlock(4, false); C.changeCurrentTheme(4);
+        C.soundVolume = 0.25f; C.dontAskAgain = true; C.tutorial = true; C.nextGift = next; C._luck.val = 6; C._giftOpened.val = 3;
+        Restart();
+        Assert.Equal((42, 17, 1, true, 4, 1), (C.money, C.bestScore, C.gamePlayed, C.isUnlocked(4), C.currentTheme, C.themesUnlocked));
+        Assert.Equal((0.25f, true, true, next, 6, 3), (C.soundVolume, C.dontAskAgain, C.tutorial, C.nextGift, C._luck.val, C.giftOpened));
+        Assert.All(SoundEventManager.I.clips, c => Assert.Equal(0.25f, c.globalMulVolume));
+        Same(ThemeManager.Instance.themes[4].co[4], GM.bgScroll.First(b => b.gameObject.activeSelf).GetComponent<Image>().color);
+    }
+}
