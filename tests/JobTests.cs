@@ -368,6 +368,14 @@ public class JobTests : GameTest
         Seen("SavedGame.Read Common");
         Assert.True(C.isUnlocked(0) && C.isUnlocked(3) && C.isUnlocked(4));
         Assert.Equal(150, C.money);
+        // a new device: its first launch signs in and takes the slot before writing over it
+        string dir = Path.Combine(Path.GetTempPath(), "balltest-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(dir, "savedgames"));
+        File.WriteAllBytes(Path.Combine(dir, "savedgames", "Common"), slot);
+        End();
+        Start(3, dir);
+        Assert.True(C.isUnlocked(3) && C.isUnlocked(4));
+        Assert.Equal(150, C.money);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 /*
- * Cloud save. A DataBehaviour packs its state in length() bytes; while it is enabled, each change
- * reported through register_onchange writes those bytes to the saved-game slot named after its
- * class, and a game-services sign-in passes the slot's bytes, when there are any, to sync.
+ * Cloud save. A DataBehaviour packs its state in length() bytes; while it is enabled and the game
+ * services are signed in (the slot is theirs), each change reported through register_onchange
+ * writes those bytes to the saved-game slot named after its class. A sign-in passes the slot's
+ * bytes, when there are any, to sync, then writes the merged state back.
  */
 using System;
 using UnityEngine;
@@ -42,7 +43,7 @@ namespace Cloud
 
 		private void Save()
 		{
-			if(!enabled || !gameObject.activeInHierarchy)
+			if(!enabled || !gameObject.activeInHierarchy || !GameServices.isSignedIn())
 				return;
 			byte[] data = new byte[length()];
 			fill(data, 0);
@@ -54,6 +55,7 @@ namespace Cloud
 			byte[] data = SavedGame.Read(GetType().Name);
 			if(data != null && data.Length > 0)
 				sync(data, 0, data.Length, new DataVersion());
+			Save();
 		}
 	}
 }
