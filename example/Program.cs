@@ -9,10 +9,7 @@ public static class Program
     {
         int d = Array.IndexOf(args, "--data");
         if (d >= 0 && d + 1 < args.Length)
-        {
-            Directory.CreateDirectory(args[d + 1]);
-            Application.persistentDataPath = Path.GetFullPath(args[d + 1]);
-        }
+            Application.persistentDataPath = Path.GetFullPath(args[d + 1]); // the folder is made on first use
         Scene.Build();
         EngineHost.Run(1f);
         bool echo = Console.IsInputRedirected;

@@ -37,12 +37,7 @@ public class SoundEventManager : MonoBehaviour
 			l.Value.volume = l.Key.finalVolume;
 	}
 
-	public void Play(RefAudioClip clip)
-	{
-		Play(clip, 0f);
-	}
-
-	public void Play(RefAudioClip clip, float delay)
+	public void Play(RefAudioClip clip, float delay = 0f)
 	{
 		After(delay, () => PlayOn(single, clip));
 	}
@@ -53,15 +48,10 @@ public class SoundEventManager : MonoBehaviour
 	public void Play(RefAudioClip clip, Action onEnd)
 	{
 		PlayOn(single, clip);
-		After(clip != null && clip.clip != null ? clip.clip.length : 0f, onEnd ?? delegate {});
+		After(clip != null && clip.clip != null ? clip.clip.length : 0f, onEnd);
 	}
 
-	public void PlayMulti(RefAudioClip clip)
-	{
-		PlayMulti(clip, 0f);
-	}
-
-	public void PlayMulti(RefAudioClip clip, float delay)
+	public void PlayMulti(RefAudioClip clip, float delay = 0f)
 	{
 		After(delay, () =>
 		{

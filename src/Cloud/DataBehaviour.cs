@@ -10,11 +10,10 @@ using UnityEngine;
 namespace Cloud
 {
 	/// <summary>
-	/// Layout version of the bytes a sync reads (a single layout so far).
+	/// Layout version of the bytes a sync reads; there is a single layout so far, so it holds nothing.
 	/// </summary>
 	public class DataVersion
 	{
-		public int version = 1;
 	}
 
 	public abstract class DataBehaviour : MonoBehaviour
@@ -26,7 +25,7 @@ namespace Cloud
 		public abstract void sync(byte[] data, int start, int size, DataVersion exVersion);
 		public abstract void register_onchange(Action onchange);
 
-		protected virtual void OnEnable()
+		void OnEnable()
 		{
 			if(!registered)
 			{
@@ -36,14 +35,14 @@ namespace Cloud
 			CollectionEventManager.eventGameServices_onSignInSucceeded += Load;
 		}
 
-		protected virtual void OnDisable()
+		void OnDisable()
 		{
 			CollectionEventManager.eventGameServices_onSignInSucceeded -= Load;
 		}
 
 		private void Save()
 		{
-			if(!enabled || !gameObject.activeInHierarchy || !GameServices.isSignedIn())
+			if(!isActiveAndEnabled || !GameServices.isSignedIn())
 				return;
 			byte[] data = new byte[length()];
 			fill(data, 0);

@@ -11,8 +11,6 @@ namespace UnityEngine
     /// <summary>Text assets from Resources/ beside the build (name + .txt, .bytes or .json).</summary>
     public static class Resources
     {
-        public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
@@ -46,7 +44,6 @@ namespace UnityEngine
             else if (!File.Exists(path)) error = "Couldn't open file " + path;
             else bytes = File.ReadAllBytes(path);
         }
-        public bool isDone => true;
         public string text => TextAsset.Text(bytes);
         /// <summary>A new texture each time, sized from the PNG (8 x 8 when the data isn't one).</summary>
         public Texture2D texture { get { var t = new Texture2D(8, 8); t.LoadImage(bytes); return t; } }
@@ -88,9 +85,7 @@ namespace UnityEngine
         readonly Dictionary<string, Color> colors = new();
         internal Material() { }
         public Material(Shader shader) { name = shader?.name ?? ""; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public void SetColor(string name, Color value) => colors[name] = value;
-        public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : default;
     }
 
     public sealed class Shader : Object
@@ -112,9 +107,6 @@ namespace UnityEngine
     {
         public float time;
         public string functionName;
-        public int intParameter;
-        public float floatParameter;
-        public string stringParameter;
     }
 
     /// <summary>Holds events; its curves only give its length (nothing is animated here).</summary>
@@ -130,11 +122,7 @@ namespace UnityEngine
             foreach (var k in curve.keys) len = Math.Max(len, k.time);
         }
         /// <summary>Sorted by time.</summary>
-        public AnimationEvent[] events
-        {
-            get => ev.OrderBy(e => e.time).ToArray();
-            set { ev.Clear(); ev.AddRange(value); }
-        }
+        public AnimationEvent[] events => ev.OrderBy(e => e.time).ToArray();
         public void AddEvent(AnimationEvent evt) => ev.Add(evt);
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
         {
             get
             {
-                foreach (var c in Engine.comps) if (c is Camera cam && cam.isActiveAndEnabled && cam.tag == "MainCamera") return cam;
+                foreach (var c in Engine.comps) if (c is Camera cam && cam.isActiveAndEnabled && cam.go.tag == "MainCamera") return cam;
                 return null;
             }
         }
@@ -29,7 +29,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public string sortingLayerName = "Default";
         public int sortingOrder;
         Material mat;
@@ -54,8 +53,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float time;
-        float vol = 1f;
+        float time, vol = 1f;
         bool playing;
         public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
         /// <summary>Until the clip's length has passed (real time: audio ignores timeScale), or Stop.</summary>
@@ -91,23 +89,18 @@ namespace UnityEngine
         float t;
         int next, version;
         bool playing;
-        public bool isPlaying => playing;
         public void AddClip(AnimationClip clip, string newName) => clips[newName] = clip;
         internal override void OnEngineEnable() { if (playAutomatically) Play(); }
 
-        /// <summary>Plays clip from its current time (0 after Stop or Rewind); a playing clip goes on.</summary>
-        public bool Play()
+        /// <summary>Plays clip from its start; a playing clip goes on.</summary>
+        public void Play()
         {
-            if (clip == null) return false;
-            if (playing && cur == clip) return true;
-            if (cur != clip) t = 0;
-            cur = clip; playing = true; version++;
-            Seek();
-            return true;
+            if (clip == null || playing && cur == clip) return;
+            cur = clip; playing = true;
+            Rewind();
         }
         public void Stop() { playing = false; t = 0; version++; }
-        public void Rewind() { t = 0; version++; Seek(); }
-        void Seek() { next = 0; if (cur != null) foreach (var e in cur.events) if (e.time < t) next++; }
+        public void Rewind() { t = 0; next = 0; version++; }
 
         /// <summary>Game time passes; the events passed are sent as messages to the object; the clip stops at its end.</summary>
         internal void Tick()

@@ -9,19 +9,16 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal readonly Stack<IEnumerator> stack = new();
-        internal object wait;
         internal int frame;
         internal double until;
         internal bool done;
     }
     /// <summary>Waits that many seconds of game (scaled) time.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -29,16 +26,15 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double t, ut;
+        internal static double t;
         internal static float dt, udt, scale = 1;
         public static float time => (float)t;
         public static float deltaTime => dt;
-        public static float unscaledTime => (float)ut;
         public static float unscaledDeltaTime => udt;
-        public static float fixedDeltaTime = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
         /// <summary>0 freezes game time, physics and WaitForSeconds.</summary>
         public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
-        internal static void Reset() { t = ut = 0; dt = udt = 0; scale = 1; fixedDeltaTime = 0.02f; }
+        internal static void Reset() { t = 0; dt = udt = 0; scale = 1; }
     }
 
     internal static class Engine
@@ -67,42 +63,22 @@ namespace UnityEngine
             return methods[(type, name)] = r;
         }
 
-        // An AnimationEvent argument gives its int, float or string parameter to such a method.
-        static bool Fit(Type p, object arg, out object v)
-        {
-            v = arg;
-            if (arg is AnimationEvent e && p != typeof(AnimationEvent))
-            {
-                if (p == typeof(int)) v = e.intParameter;
-                else if (p == typeof(float)) v = e.floatParameter;
-                else if (p == typeof(string)) v = e.stringParameter;
-                else return false;
-                return true;
-            }
-            return arg == null ? !p.IsValueType : p.IsInstanceOfType(arg);
-        }
-
         /// <summary>Calls the message on m; false when m has no such method.</summary>
         internal static bool Call(MonoBehaviour m, string name, object arg = null)
         {
             var ms = Methods(m.GetType(), name);
             if (ms == null) return false;
-            MethodInfo zero = null, one = null; object v1 = null;
+            MethodInfo zero = null, one = null;
             foreach (var mi in ms)
             {
                 var ps = mi.GetParameters();
-                if (ps.Length == 0) zero = zero ?? mi;
-                else if (one == null && Fit(ps[0].ParameterType, arg, out var v)) { one = mi; v1 = v; }
+                if (ps.Length == 0) zero ??= mi;
+                else if (one == null && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) one = mi;
             }
             // with an argument the one-parameter method comes first, else the parameterless one
             MethodInfo pick = arg != null && one != null || zero == null ? one : zero;
-            object[] args = pick == one && one != null ? new[] { v1 } : null;
             if (pick == null) return false;
-            try
-            {
-                var r = pick.Invoke(m, args);
-                if (r is IEnumerator e && name == "Start") m.StartCoroutine(e);
-            }
+            try { pick.Invoke(m, pick == one ? new[] { arg } : null); }
             catch (TargetInvocationException x) { LogException(x.InnerException ?? x); }
             return true;
         }
@@ -184,7 +160,6 @@ namespace UnityEngine
                 Drop(g, true);
                 g.tr.p?.kids.Remove(g.tr);
             }
-            else if (o is Transform t) Debug.LogError("Can't destroy the Transform of '" + t.name + "'; destroy the game object instead.");
             else if (o is Component c)
             {
                 if (c.go.activeInHierarchy) DisableComp(c);
@@ -193,7 +168,6 @@ namespace UnityEngine
                 comps.Remove(c);
                 c.destroyed = true;
             }
-            else o.destroyed = true;
         }
 
         static void Drop(GameObject g, bool messages)
@@ -229,7 +203,6 @@ namespace UnityEngine
                 return null;
             }
             var c = new Coroutine { owner = m, root = routine };
-            c.stack.Push(routine);
             cos.Add(c);
             Advance(c);
             return c;
@@ -237,30 +210,17 @@ namespace UnityEngine
 
         static void Advance(Coroutine c)
         {
-            while (!c.done)
-            {
-                var e = c.stack.Peek();
-                bool more;
-                try { more = e.MoveNext(); }
-                catch (Exception x) { c.done = true; LogException(x); return; }
-                if (c.done) return;
-                if (!more)
-                {
-                    c.stack.Pop();
-                    if (c.stack.Count == 0) c.done = true;
-                    continue;
-                }
-                var y = e.Current;
-                if (y is IEnumerator n) { c.stack.Push(n); continue; }
-                c.wait = y;
-                c.frame = frame;
-                if (y is WaitForSeconds w) c.until = Time.t + w.seconds;
-                return;
-            }
+            bool more;
+            try { more = c.root.MoveNext(); }
+            catch (Exception x) { c.done = true; LogException(x); return; }
+            if (c.done) return;
+            if (!more) { c.done = true; return; }
+            c.frame = frame;
+            // null, a number or a WWW (done at once): the next frame
+            c.until = c.root.Current is WaitForSeconds w ? Time.t + w.seconds : 0;
         }
 
-        static bool Ready(Coroutine c) => frame > c.frame && (c.wait is WaitForSeconds ? Time.t >= c.until - 1e-6
-            : c.wait is WWW w ? w.isDone : !(c.wait is Coroutine o) || o.done);
+        static bool Ready(Coroutine c) => frame > c.frame && Time.t >= c.until - 1e-6;
 
         // ---- one frame
         static void CallAll(string name)
@@ -272,7 +232,7 @@ namespace UnityEngine
         internal static void Frame(float dt)
         {
             frame++;
-            Time.udt = dt; Time.ut += dt;
+            Time.udt = dt;
             Time.dt = dt * Time.scale; Time.t += Time.dt;
             FlushDestroy();
             for (int i = 0; i < 10 && pendingStart.Count > 0; i++)
@@ -283,7 +243,7 @@ namespace UnityEngine
                     if (!m.started && m.on && !m.destroyed && m.go.activeInHierarchy) { m.started = true; Call(m, "Start"); }
             }
             physicsTime += Time.dt;
-            while (Time.fixedDeltaTime > 0 && physicsTime >= Time.fixedDeltaTime - 1e-7)
+            while (physicsTime >= Time.fixedDeltaTime - 1e-7)
             {
                 physicsTime -= Time.fixedDeltaTime;
                 Physics2D.Simulate(Time.fixedDeltaTime);
@@ -344,7 +304,7 @@ namespace UnityEngine
         public static void Click(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) return;
-            var e = new PointerEventData(null);
+            var e = new PointerEventData();
             foreach (var c in go.comps.ToArray())
             {
                 if (!(c is IPointerClickHandler h) || c.destroyed || c is Behaviour b && !b.enabled || !go.activeInHierarchy) continue;
@@ -359,7 +319,7 @@ namespace UnityEngine
         }
 
         /// <summary>Drops all objects (no messages), time back to 0, timeScale 1, input cleared,
-        /// default layers and gravity, PlayerPrefs reloaded on next use.</summary>
+        /// no named layers, no contacts, PlayerPrefs reloaded on next use.</summary>
         public static void Reset() { Engine.Reset(); QuitRequested = false; }
     }
 }

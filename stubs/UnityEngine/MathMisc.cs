@@ -10,12 +10,10 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1) { }
         public static Color white => new Color(1, 1, 1);
         public static Color black => new Color(0, 0, 0);
-        public static Color clear => new Color(0, 0, 0, 0);
         public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return x + (y - x) * t; }
         public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
         public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
         public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-        public static Color operator *(float d, Color x) => x * d;
         public static bool operator ==(Color x, Color y) { var d = x - y; return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 9.99999944E-11f; }
         public static bool operator !=(Color x, Color y) => !(x == y);
         public override bool Equals(object o) => o is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
@@ -31,23 +29,14 @@ namespace UnityEngine
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
         public static float Min(params float[] v) { if (v.Length == 0) return 0; float m = v[0]; foreach (var f in v) if (f < m) m = f; return m; }
         public static float Max(params float[] v) { if (v.Length == 0) return 0; float m = v[0]; foreach (var f in v) if (f > m) m = f; return m; }
         public static float Abs(float v) => Math.Abs(v);
-        public static int Abs(int v) => Math.Abs(v);
-        public static float Sign(float v) => v >= 0 ? 1f : -1f;
-        public static float Sqrt(float v) => (float)Math.Sqrt(v);
-        public static float Sin(float v) => (float)Math.Sin(v);
-        public static float Cos(float v) => (float)Math.Cos(v);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        public static float Round(float v) => (float)Math.Round(v);
         public static int FloorToInt(float v) => (int)Math.Floor(v);
         public static int CeilToInt(float v) => (int)Math.Ceiling(v);
-        public static int RoundToInt(float v) => (int)Math.Round(v);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float MoveTowards(float cur, float target, float maxDelta) => Math.Abs(target - cur) <= maxDelta ? target : cur + Sign(target - cur) * maxDelta;
         public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
     }
 
@@ -56,7 +45,7 @@ namespace UnityEngine
         static System.Random rng = new System.Random();
         public static void InitState(int seed) => rng = new System.Random(seed);
         /// <summary>0..1, both inclusive.</summary>
-        public static float value => (float)(rng.Next(int.MaxValue) / (double)(int.MaxValue - 1));
+        static float value => (float)(rng.Next(int.MaxValue) / (double)(int.MaxValue - 1));
         public static float Range(float min, float max) => min + (max - min) * value;
         /// <summary>min inclusive, max exclusive (min when equal).</summary>
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : max == min ? min : max + 1 + rng.Next(min - max);
@@ -66,22 +55,15 @@ namespace UnityEngine
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-        public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-        public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-        public Vector2 min => new Vector2(xMin, yMin);
-        public Vector2 max => new Vector2(xMax, yMax);
-        public float xMin => Math.Min(x, x + width);
-        public float xMax => Math.Max(x, x + width);
-        public float yMin => Math.Min(y, y + height);
-        public float yMax => Math.Max(y, y + height);
+        public Vector2 size => new Vector2(width, height);
+        public Vector2 min => new Vector2(Math.Min(x, x + width), Math.Min(y, y + height));
+        public Vector2 max => new Vector2(Math.Max(x, x + width), Math.Max(y, y + height));
         public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
     }
 
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) : this(time, value, 0, 0) { }
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
@@ -91,13 +73,11 @@ namespace UnityEngine
         Keyframe[] k;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
         public Keyframe[] keys { get => (Keyframe[])k.Clone(); set { k = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(k, (p, q) => p.time.CompareTo(q.time)); } }
-        public int length => k.Length;
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
         {
             float s = t1 == t0 ? 0 : (v1 - v0) / (t1 - t0);
             return new AnimationCurve(new Keyframe(t0, v0, s, s), new Keyframe(t1, v1, s, s));
         }
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 
         /// <summary>Cubic Hermite between keys (tangents as slopes); clamped outside.</summary>
         public float Evaluate(float t)
@@ -109,7 +89,7 @@ namespace UnityEngine
             if (i == k.Length) return k[i - 1].value;
             Keyframe p = k[i - 1], q = k[i];
             float dt = q.time - p.time;
-            if (dt <= 0 || float.IsInfinity(p.outTangent) || float.IsInfinity(q.inTangent)) return p.value;
+            if (dt <= 0) return p.value;
             float s = (t - p.time) / dt, s2 = s * s, s3 = s2 * s;
             return (2 * s3 - 3 * s2 + 1) * p.value + (s3 - 2 * s2 + s) * dt * p.outTangent + (-2 * s3 + 3 * s2) * q.value + (s3 - s2) * dt * q.inTangent;
         }

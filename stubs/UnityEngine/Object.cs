@@ -24,7 +24,7 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => o != null;
 
-        /// <summary>Destroyed at the end of the frame (or of the next frame when called between frames).</summary>
+        /// <summary>Destroyed at the end of the frame (or at the start of the next frame when called between frames).</summary>
         public static void Destroy(Object obj) { if (!(obj is null)) Engine.pendingDestroy.Add(obj); }
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) { }
@@ -113,16 +113,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
-        public T[] GetComponents<T>() { var r = new List<T>(); foreach (var c in comps) if (c is T t) r.Add(t); return r.ToArray(); }
-        /// <summary>Depth first, this object first; active objects only unless includeInactive.</summary>
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            if (!includeInactive && !activeInHierarchy) return default;
-            var t = GetComponent<T>();
-            if (t != null) return t;
-            foreach (var k in tr.kids) { t = k.go.GetComponentInChildren<T>(includeInactive); if (t != null) return t; }
-            return default;
-        }
 
         /// <summary>Calls the method of that name (any visibility) on every MonoBehaviour of this active object.</summary>
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -132,14 +122,13 @@ namespace UnityEngine
         }
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
-        /// <summary>An active object by name, or by path ("Canvas/Home/Play"; a leading '/' means a root).</summary>
+        /// <summary>An active object by name, or by path ("Canvas/Home/Play").</summary>
         public static GameObject Find(string name)
         {
-            bool root = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split('/');
+            string[] parts = name.Split('/');
             foreach (var g in Engine.objects)
             {
-                if (g.name != parts[0] || !g.activeInHierarchy || root && !(g.tr.p is null)) continue;
+                if (g.name != parts[0] || !g.activeInHierarchy) continue;
                 Transform t = g.tr;
                 for (int i = 1; i < parts.Length && t != null; i++) { t = t.Find(parts[i]); if (t != null && !t.go.act) t = null; }
                 if (t != null) return t.go;
@@ -153,12 +142,8 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go.tr;
-        public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         /// <summary>Engine components: what happens when they are enabled or disabled (or their object activated or deactivated).</summary>
         internal virtual void OnEngineEnable() { }
         internal virtual void OnEngineDisable() { }
@@ -189,7 +174,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine);
         /// <summary>Stops only the coroutine running that very enumerator.</summary>
         public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.cos) if (ReferenceEquals(c.owner, this) && c.root == routine) c.done = true; }
-        public void StopAllCoroutines() => Engine.StopAll(this);
     }
 
     public class ScriptableObject : Object

@@ -5,13 +5,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
+    public enum ForceMode2D { Impulse = 1 }
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new Vector2(0, -9.81f);
+        static readonly Vector2 gravity = new Vector2(0, -9.81f);
         static Dictionary<(Collider2D, Collider2D), bool> contacts = new(); // value: trigger
-        internal static void Reset() { gravity = new Vector2(0, -9.81f); contacts.Clear(); }
+        internal static void Reset() => contacts.Clear();
 
         /// <summary>One physics step: integrate, then Enter / Stay / Exit messages for the overlapping pairs.</summary>
         internal static void Simulate(float dt)
@@ -21,8 +21,7 @@ namespace UnityEngine
             {
                 if (c is Rigidbody2D b && !b.isKinematic && b.gameObject.activeInHierarchy)
                 {
-                    b.velocity += (gravity * b.gravityScale + b.force / b.mass) * dt;
-                    b.force = Vector2.zero;
+                    b.velocity += gravity * b.gravityScale * dt;
                     var p = b.transform.position;
                     b.transform.position = new Vector3(p.x + b.velocity.x * dt, p.y + b.velocity.y * dt, p.z);
                 }
@@ -63,8 +62,8 @@ namespace UnityEngine
             }
             Rigidbody2D ra = k.a.attachedRigidbody, rb = k.b.attachedRigidbody;
             Vector2 va = ra is null ? Vector2.zero : ra.velocity, vb = rb is null ? Vector2.zero : rb.velocity;
-            Engine.Send(k.a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = k.b, rigidbody = rb, relativeVelocity = vb - va });
-            Engine.Send(k.b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = k.a, rigidbody = ra, relativeVelocity = va - vb });
+            Engine.Send(k.a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = k.b, relativeVelocity = vb - va });
+            Engine.Send(k.b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = k.a, relativeVelocity = va - vb });
         }
 
         // World centre, and half size (box) or radius (circle, size.y < 0).
@@ -94,15 +93,10 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public bool isKinematic;
-        public float gravityScale = 1f, mass = 1f;
-        internal Vector2 force;
-        /// <summary>Force: applied over the next step; Impulse: changes the velocity at once. Ignored when kinematic.</summary>
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (isKinematic) return;
-            if (mode == ForceMode2D.Impulse) velocity += force / mass; else this.force += force;
-        }
-        internal override void OnEngineDisable() { velocity = Vector2.zero; force = Vector2.zero; }
+        public float gravityScale = 1f;
+        /// <summary>An impulse on a unit mass: changes the velocity at once. Ignored when kinematic.</summary>
+        public void AddForce(Vector2 force, ForceMode2D mode) { if (!isKinematic) velocity += force; }
+        internal override void OnEngineDisable() => velocity = Vector2.zero;
     }
 
     public abstract class Collider2D : Behaviour
@@ -128,11 +122,10 @@ namespace UnityEngine
         public float radius = 0.5f;
     }
 
-    /// <summary>What a collision message gets: the other collider, its body and object.</summary>
+    /// <summary>What a collision message gets: the other collider, its object and the relative velocity.</summary>
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
         public GameObject gameObject => collider.gameObject;
     }

@@ -27,9 +27,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        // Host-only setters.
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width => 1080;
+        public static int height => 1920;
     }
 
     public enum RuntimePlatform { Android = 11 }
@@ -106,7 +105,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => D.ContainsKey(key);
         public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
-        public static void DeleteAll() { D.Clear(); Save(); }
     }
 
     public static class Debug
@@ -119,24 +117,19 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly Dictionary<string, int> table = new();
-        static LayerMask() => Reset();
         /// <summary>The layer's index, -1 when no layer has that name.</summary>
         public static int NameToLayer(string layerName) => table.TryGetValue(layerName, out var i) ? i : -1;
         /// <summary>Host-only: names a user layer (8..31).</summary>
         public static void AddLayer(string name, int index) => table[name] = index;
-        internal static void Reset()
-        {
-            table.Clear();
-            table["Default"] = 0; table["TransparentFX"] = 1; table["Ignore Raycast"] = 2; table["Water"] = 4; table["UI"] = 5;
-        }
+        internal static void Reset() => table.Clear();
     }
 
     public sealed class SerializeField : Attribute { }
     public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute(float height) { this.height = height; } }
+    public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     /// <summary>AddComponent adds the required component first when it is missing.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; } }

@@ -34,7 +34,7 @@ namespace UnityEngine
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-        public Transform parent { get => p; set => SetParent(value); }
+        public Transform parent => p;
         public void SetParent(Transform parent) => SetParent(parent, true);
         /// <summary>worldPositionStays keeps the world position, rotation and scale.</summary>
         public void SetParent(Transform parent, bool worldPositionStays)

@@ -41,10 +41,9 @@ namespace UnityEngine.UI
         void OnDisable() => fading = false;
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-    public class Image : MaskableGraphic { public Sprite sprite; }
-    public class RawImage : MaskableGraphic { public Texture texture; }
-    public class Text : MaskableGraphic { public string text = ""; }
+    public class Image : Graphic { public Sprite sprite; }
+    public class RawImage : Graphic { public Texture texture; }
+    public class Text : Graphic { public string text = ""; }
 
     public class Selectable : MonoBehaviour
     {
@@ -53,22 +52,20 @@ namespace UnityEngine.UI
         /// <summary>The graphic set, else the Graphic on the same object.</summary>
         public Graphic targetGraphic { get { if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>(); return m_TargetGraphic; } set => m_TargetGraphic = value; }
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-        protected bool Clickable(PointerEventData e) => isActiveAndEnabled && interactable && (e == null || e.button == PointerEventData.InputButton.Left);
+        protected bool Clickable => isActiveAndEnabled && interactable;
     }
 
     public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public virtual void OnPointerClick(PointerEventData eventData) { if (Clickable(eventData)) onClick.Invoke(); }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (Clickable) onClick.Invoke(); }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
-        /// <summary>The check mark, shown while isOn.</summary>
-        public Graphic graphic;
         [SerializeField] bool m_IsOn;
         public bool isOn
         {
@@ -77,11 +74,10 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                if (graphic != null) graphic.CrossFadeAlpha(value ? 1 : 0, 0, true);
                 onValueChanged.Invoke(value);
             }
         }
-        public virtual void OnPointerClick(PointerEventData eventData) { if (Clickable(eventData)) isOn = !isOn; }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (Clickable) isOn = !isOn; }
     }
 
     public class Slider : Selectable
@@ -89,7 +85,6 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue = 0, maxValue = 1;
-        public bool wholeNumbers;
         [SerializeField] float m_Value;
         public float value
         {
@@ -97,7 +92,6 @@ namespace UnityEngine.UI
             set
             {
                 float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = (float)Math.Round(v);
                 if (m_Value == v) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);
@@ -109,18 +103,16 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        public RectTransform content, viewport;
+        public RectTransform content;
         public bool horizontal = true, vertical = true;
         Vector3 prev; bool raised;
 
         public float horizontalNormalizedPosition { get => Get(0); set => Set(0, value); }
-        public float verticalNormalizedPosition { get => Get(1); set => Set(1, value); }
-        public Vector2 normalizedPosition { get => new Vector2(Get(0), Get(1)); set { Set(0, value.x); Set(1, value.y); } }
 
         // view's min and size, content's min and size along the axis, in the view's space
         void Bounds(int axis, out float vMin, out float vSize, out float cMin, out float cSize)
         {
-            var view = viewport != null ? viewport : GetComponent<RectTransform>();
+            var view = GetComponent<RectTransform>();
             Rect vr = view.rect, r = content.rect;
             vMin = vr.min[axis]; vSize = vr.size[axis];
             Vector3 a = view.InverseTransformPoint(content.TransformPoint(r.min)), b = view.InverseTransformPoint(content.TransformPoint(r.max));
@@ -153,7 +145,7 @@ namespace UnityEngine.UI
         {
             if (content == null || raised && content.localPosition == prev) return;
             raised = true; prev = content.localPosition;
-            onValueChanged.Invoke(normalizedPosition);
+            onValueChanged.Invoke(new Vector2(Get(0), Get(1)));
         }
 
         void LateUpdate() => Raise();

@@ -23,7 +23,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal List<Delegate> calls = new List<Delegate>();
-        public void RemoveAllListeners() => calls.Clear();
         /// <summary>A copy whose listeners on a mapped target are bound to the target's copy (Instantiate).</summary>
         internal abstract UnityEventBase CloneRemapped(Func<object, object> map);
         internal UnityEventBase Remap(Func<object, object> map)
@@ -47,7 +46,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
         internal override UnityEventBase CloneRemapped(Func<object, object> map) => Remap(map);
     }
@@ -56,7 +54,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
         internal override UnityEventBase CloneRemapped(Func<object, object> map) => Remap(map);
     }
@@ -64,13 +61,6 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public class EventSystem : MonoBehaviour { }
-    public class PointerEventData
-    {
-        public enum InputButton { Left, Right, Middle }
-        public InputButton button;
-        public PointerEventData(EventSystem eventSystem) { }
-    }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public class PointerEventData { }
 }
