@@ -102,7 +102,7 @@ public static class Commands
         return c;
     }
 
-    // What the screen shows: visible texts, visible raw images' textures, the ball and the racket.
+    // What the screen shows: visible texts, visible raw images' textures, dimmed buttons, the ball and the racket.
     static void Screen()
     {
         foreach (var r in Scene.Roots) Walk(r.transform, r.name, 1);
@@ -127,6 +127,9 @@ public static class Commands
         var ri = t.GetComponent<RawImage>();
         if (ri != null && ri.enabled && ri.texture != null && ri.color.a > 0)
             Out(path + ": texture " + (string.IsNullOrEmpty(ri.texture.name) ? "" : ri.texture.name + " ") + ri.texture.width + "x" + ri.texture.height);
+        var b = t.GetComponent<Button>();
+        if (b != null && b.image != null && b.image.color.a < 1) // a dimmed button
+            Out(path + ": button alpha " + b.image.color.a.ToString("0.###", CultureInfo.InvariantCulture));
         var seen = new Dictionary<string, int>();
         foreach (var c in Kids(t))
         {

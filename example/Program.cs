@@ -10,6 +10,9 @@ public static class Program
         int d = Array.IndexOf(args, "--data");
         if (d >= 0 && d + 1 < args.Length)
             Application.persistentDataPath = Path.GetFullPath(args[d + 1]); // the folder is made on first use
+        int c = Array.IndexOf(args, "--cloud");
+        if (c >= 0 && c + 1 < args.Length)
+            SavedGame.folder = Path.GetFullPath(args[c + 1]); // the service's slots, shared by the player's devices
         Scene.Build();
         EngineHost.Run(1f);
         bool echo = Console.IsInputRedirected;

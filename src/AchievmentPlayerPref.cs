@@ -277,6 +277,7 @@ public class AchievmentPlayerPref : MonoBehaviour {
                     GameServices.Achievements.load();
                 }
             }
+            this.signedin = signedin; // a sign-out is seen, so the next sign-in reloads the steps
         }
 	}
 }

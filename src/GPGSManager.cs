@@ -113,14 +113,14 @@ public class GPGSManager : MonoBehaviour
 	{
 		achievements.interactable = false;
 		Color c = achievements.image.color;
-		// Dimming halves the current alpha, for example 1 becomes 0.5, and the buttons stay
+		// Dimmed is half of full (Connexion sets 1), however often it runs; the buttons stay
 		// visible but stop taking clicks.
-		c.a /= 2f;
+		c.a = .5f;
 		achievements.image.color = c;
 		
 		leaderboards.interactable =false;
 		c = leaderboards.image.color ;
-		c.a /= 2f;
+		c.a = .5f;
 		leaderboards.image.color = c;
 
 		conne.text = TextManager.translate["res_google_connect"].ToUpper();

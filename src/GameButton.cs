@@ -191,6 +191,7 @@ public class GameButton : MonoBehaviour {
         
         if (PluginScript.Instance.isSignedIn()) {
 			PluginScript.Instance.GPGSLogout ();
+			GPGSManager.Instance.Deconnexion (); // a sign-out raises no event
 			PluginScript.Instance.track("GPGS/Disconnect");
 		} else {
 			PluginScript.Instance.GPGSLogin ();

@@ -103,8 +103,6 @@ public class ItemShop : MonoBehaviour
 	public void Init(int index,int price)
 	{
 		_index = index;
-		// _unlock is cached here and changed only by buy, so an unlock made elsewhere shows after
-		// the next Init.
 		_unlock = Common.Instance.isUnlocked(index);
 		_price = price;
 		_theme = ThemeManager.Instance.themes[index];
@@ -134,6 +132,8 @@ public class ItemShop : MonoBehaviour
 	/// </summary>
 	public void updateView()
 	{
+		// An unlock made elsewhere (the gift, the cloud merge) shows at the next reload.
+		_unlock = Common.Instance.isUnlocked(_index);
 		// Exactly one of the three overlays is active at a time, and the price text is written
 		// only for the locked case.
 		if(_unlock)

@@ -89,9 +89,7 @@ public class PlayerPreferenceBool : PlayerPreferenceValue<bool>
 [Serializable]
 public class PlayerPreferenceFloat : PlayerPreferenceValue<float>
 {
-	public float defaultValue = 1f;
-
-	protected override float Read() { return PlayerPrefs.GetFloat(key, defaultValue); }
+	protected override float Read() { return PlayerPrefs.GetFloat(key, 1f); }
 	protected override void Write(float v) { PlayerPrefs.SetFloat(key, v); }
 }
 
@@ -131,17 +129,16 @@ public class PlayerPreferenceArrayBool : PlayerPreferenceKey
 [Serializable]
 public class PlayerPreferenceArrayInt : PlayerPreferenceKey
 {
-	public int size = 200;
 	public event Action<int, int> onchange = delegate {};
 
 	public int this[int i]
 	{
-		get { return PlayerPrefs.GetInt(Cell(i, size)); }
+		get { return PlayerPrefs.GetInt(key + "_" + i); }
 		set
 		{
 			if(this[i] == value)
 				return;
-			PlayerPrefs.SetInt(Cell(i, size), value);
+			PlayerPrefs.SetInt(key + "_" + i, value);
 			onchange(i, value);
 			changed();
 		}
@@ -151,27 +148,18 @@ public class PlayerPreferenceArrayInt : PlayerPreferenceKey
 [Serializable]
 public class PlayerPreferenceArray2DInt : PlayerPreferenceKey
 {
-	public int size1 = 10;
-	public int size2 = 10;
 	public event Action<int, int, int> onchange = delegate {};
 
 	public int this[int i, int j]
 	{
-		get { return PlayerPrefs.GetInt(Cell2(i, j)); }
+		get { return PlayerPrefs.GetInt(key + "_" + i + "_" + j); }
 		set
 		{
 			if(this[i, j] == value)
 				return;
-			PlayerPrefs.SetInt(Cell2(i, j), value);
+			PlayerPrefs.SetInt(key + "_" + i + "_" + j, value);
 			onchange(i, j, value);
 			changed();
 		}
-	}
-
-	string Cell2(int i, int j)
-	{
-		if(j < 0 || j >= size2)
-			throw new IndexOutOfRangeException(key + "[" + i + ", " + j + "]");
-		return Cell(i, size1) + "_" + j;
 	}
 }

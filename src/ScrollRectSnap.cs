@@ -8,8 +8,6 @@ using UnityEngine.UI;
 [RequireComponent(typeof(ScrollRect))]
 public class ScrollRectSnap : MonoBehaviour
 {
-	public float speed = 10f;
-
 	private float[] positions;
 	private ScrollRect scroll;
 
@@ -35,6 +33,6 @@ public class ScrollRectSnap : MonoBehaviour
 		float gap = Mathf.Abs(target - cur);
 		if(gap < 0.001f)
 			return;
-		scroll.horizontalNormalizedPosition = gap < 0.002f ? target : Mathf.Lerp(cur, target, speed * Time.unscaledDeltaTime);
+		scroll.horizontalNormalizedPosition = gap < 0.002f ? target : Mathf.Lerp(cur, target, 10f * Time.unscaledDeltaTime);
 	}
 }

@@ -1,6 +1,5 @@
 /*
- * Plays the game's sounds through AudioSources on its own object, at the clip's volume times its
- * globalMulVolume. Play uses one source, so a new Play cuts the last one; PlayMulti takes a free
+ * Plays the game's sounds through AudioSources on its own object, at the clip's globalMulVolume. Play uses one source, so a new Play cuts the last one; PlayMulti takes a free
  * source (or adds one) so sounds overlap; PlayLoop gives each looping clip its own source and
  * StopLoop fades it out. Delays and clip ends are counted in real time, as audio ignores timeScale.
  */
@@ -34,7 +33,7 @@ public class SoundEventManager : MonoBehaviour
 	void Update()
 	{
 		foreach(KeyValuePair<RefAudioClip, AudioSource> l in loops)
-			l.Value.volume = l.Key.finalVolume;
+			l.Value.volume = l.Key.globalMulVolume;
 	}
 
 	public void Play(RefAudioClip clip, float delay = 0f)
@@ -104,7 +103,7 @@ public class SoundEventManager : MonoBehaviour
 			return;
 		s.Stop();
 		s.clip = clip.clip;
-		s.volume = clip.finalVolume;
+		s.volume = clip.globalMulVolume;
 		s.Play();
 	}
 

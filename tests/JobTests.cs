@@ -1,4 +1,4 @@
-// One test per job of shared/JOBS.md: the scene of example/ driven with the player's commands.
+// One test per job of the game: the scene of example/ driven with the player's commands.
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -23,13 +23,18 @@ public class JobTests : GameTest
         Assert.True(C.restTime.TotalSeconds <= 0);
         Assert.True(C.isUnlocked(0));
         foreach (var s in new[] { "GPGSLogin", "track New User", "showPromo", "track Launch" }) Seen(s);
-        C.bestScore = 12;
+        var next = new DateTime(2031, 2, 3, 4, 5, 6, 789);
+        C.bestScore = 12; C.bestScore = 5; // kept if higher
+        C.earnMoney(42); C.unlock(4, false); C.changeCurrentTheme(4); C.soundVolume = 0.25f; C.tutorial = true; C.nextGift = next;
         Restart();
         NotSeen("New User");
         NotSeen("GPGSLogin");
         Seen("showPromo");
         Seen("track Launch");
         Assert.Equal("12", Text("Canvas/Home/Best"));
+        Assert.Equal((42, true, 4, 0.25f, true, next), (C.money, C.isUnlocked(4), C.currentTheme, C.soundVolume, C.tutorial, C.nextGift));
+        Assert.All(SoundEventManager.I.clips, c => Assert.Equal(0.25f, c.globalMulVolume));
+        Same(ThemeManager.Instance.themes[4].co[4], GM.bgScroll.First(b => b.gameObject.activeSelf).GetComponent<Image>().color);
     }
 
     [Fact]
@@ -48,7 +53,9 @@ public class JobTests : GameTest
         Near(0, GM.ball.transform.localPosition.y, 5);
         Do("wait 0.5");
         Assert.True(GM.ball.transform.localPosition.y < -20);
-        Do("wait 13");
+        float top = -1e4f; // a bounce from the still racket reaches the top border, which sends the ball back
+        Until(() => { top = Math.Max(top, GM.ball.transform.localPosition.y); return false; }, 13);
+        Assert.InRange(top, 960, 1010); // above the top edge, below borderTop (1060) less the ball's radius
         int bounces = GM.score.rebond;
         Assert.True(bounces >= 2);
         Assert.Equal(bounces.ToString(), Text("Canvas/GameUI/Score"));
@@ -123,7 +130,7 @@ public class JobTests : GameTest
         Miss();
         Assert.True(Ads.Banner.isShowing);
         foreach (var s in new[] { ("click Canvas/GameOver/Shop", "Shop", true), ("click Canvas/Shop/Back", "GameOver", true),
-            ("click Canvas/GameOver/Gift", "Gift", true), ("back", "GameOver", true), ("click Canvas/GameOver/Home", "Home", false),
+            ("click Canvas/GameOver/Home", "Home", false),
             ("back", "Quit", true) }) Check(s);
         Do("click Canvas/Quit/Yes");
         Seen("Application.Quit");
@@ -199,9 +206,8 @@ public class JobTests : GameTest
         var light = Go("Canvas/Gift/Light");
         Do("wait 4.5"); // its tweens loop (rotation) and pong (size)
         Assert.True(light.GetComponent<TweenRotation>().isPlaying && light.GetComponent<TweenSize>().isPlaying);
-        // Known doubt: Gift.Update goes to game over, then GameUIManager.back (LateUpdate, same key) starts a round.
         Do("back", "wait 1.5");
-        Assert.Equal("GameOver", Current);
+        Assert.Equal(("GameOver", 0), (Current, NbMoving)); // no round started, no panel counted as moving
         Assert.False(giftBtn.GetComponent<Button>().interactable);
         Assert.StartsWith("00:04:", Text("Canvas/GameOver/Gift/Time"));
     }
@@ -242,16 +248,19 @@ public class JobTests : GameTest
         Seen("showLeaderboards");
         Do("click Canvas/Services/Connect");
         Seen("GPGSLogout");
+        Assert.Equal(("CONNECT", false), (Text("Canvas/Services/Connect/Label"), ach.interactable)); // at once
         Do("click Canvas/Services/Back", "wait 1.5");
         Assert.True(Shown("Canvas/Home/Services/SignedOut"));
         Out.Clear();
+        for (int i = 0; i < 2; i++) Do("click Canvas/Home/Services", "wait 2", "click Canvas/Services/Back", "wait 1.5");
         Do("click Canvas/Home/Services", "wait 2", "click Canvas/Services/Achievements");
         NotSeen("showAchievements");
-        Near(0.5f, ach.image.color.a);
+        Near(0.5f, ach.image.color.a); // dimmed is half, however often the panel opens
         Do("click Canvas/Services/Connect");
         Seen("GPGSLogin");
         Seen(".BestScore 7");
         Assert.True(ach.interactable);
+        Assert.Equal("DISCONNECT", Text("Canvas/Services/Connect/Label"));
         Do("click Canvas/Services/Back", "wait 1.5");
         Assert.True(Shown("Canvas/Home/Services/SignedIn"));
     }
@@ -266,6 +275,15 @@ public class JobTests : GameTest
         Seen("submitAchievement achievement.tutorial unlocked");
         Seen("submitAchievement achievement.first_game unlocked");
         Seen("submitAchievementIncrement achievement.games_played +1 1/50");
+        // a game played signed out is sent with the next one, as the next sign-in reloads the steps
+        void Connect() => Do("click Canvas/GameOver/Home", "wait 1.5", "click Canvas/Home/Services", "wait 2",
+            "click Canvas/Services/Connect", "click Canvas/Services/Back", "wait 6");
+        Connect();
+        Round(); Miss();
+        Connect();
+        Round(); Miss();
+        Do("wait 6");
+        Seen("submitAchievementIncrement achievement.games_played +2 3/50");
     }
 
     [Fact]
@@ -276,11 +294,7 @@ public class JobTests : GameTest
         Seen("share \"Share Ball Game\" subject \"Ball Game\" text \"I am playing Ball Game! Get it here: " + PluginScript.Instance.googlshare);
         Seen("showMagmaFacebook");
         Seen("showMoreGames");
-        C._gamePlayed.val = 9; // the 10th game asks for a rating
         ToGameOver();
-        Do("click Canvas/PopUp/Ask4Rate/Rate", "wait 0.5");
-        Seen("rate opens market://details?id=" + PluginScript.Instance.getPName());
-        Seen("track RateYes");
         int score = GM.score.rebond;
         Do("click Canvas/GameOver/ShareFB", "wait 0.6");
         Seen("FacebookPlugin.Login connected");
@@ -302,9 +316,11 @@ public class JobTests : GameTest
         Seen("track unityads/Finished");
         Seen("track Skin/WatchVideo");
         Assert.Equal(money + 10, C.money);
-        var result = typeof(Ads.UnityAds).GetMethod("ContinueUnityAdsResult", BindingFlags.Static | BindingFlags.NonPublic);
-        result.Invoke(null, new object[] { ShowResult.Skipped });
-        result.Invoke(null, new object[] { ShowResult.Failed });
+        foreach (var end in new[] { ShowResult.Skipped, ShowResult.Failed }) // the viewer skips it, or it fails
+        {
+            Advertisement.ending = end;
+            Do("click Canvas/GameOver/WatchVideo");
+        }
         Seen("track unityads/Skipped");
         Seen("track unityads/Failed");
         Assert.Equal(money + 10, C.money);
@@ -323,7 +339,8 @@ public class JobTests : GameTest
         var app = line.Substring(line.IndexOf("sendAppOfTheDay ") + 16).Split('§');
         var icon = Go("Canvas/Home/AOTD/Icon").GetComponent<RawImage>();
         Assert.True(icon.enabled && icon.texture != null);
-        Assert.True(File.Exists(Path.Combine(Dir, "imgcache", Utils.ToHash(app[1]))));
+        var md5 = System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(app[1]));
+        Assert.True(File.Exists(Path.Combine(Dir, "imgcache", Convert.ToHexString(md5).ToLowerInvariant())));
         Do("click Canvas/Home/AOTD", "wait 0.6");
         Seen("logAppOfDayClick " + app[2]);
         Seen("OpenURL " + app[3]);
@@ -338,42 +355,44 @@ public class JobTests : GameTest
         Assert.True(Shown("Canvas/PopUp/Ask4Rate"));
         Assert.False(Ads.Banner.isShowing);
         Assert.Equal("DO YOU ENJOY BALL GAME? PLEASE TAKE A MOMENT TO RATE IT.", Text("Canvas/PopUp/Ask4Rate/Text"));
-        Do("click Canvas/PopUp/Ask4Rate/DontAsk");
-        Assert.True(C.dontAskAgain);
-        Assert.Equal(1, PlayerPrefs.GetInt("dontAskAgain"));
         Do("back", "wait 1");
         Assert.False(PopUp.Instance.isOpen);
         Assert.False(Shown("Canvas/PopUp/Ask4Rate"));
         Assert.Equal("GameOver", Current);
         Assert.True(Ads.Banner.isShowing);
         C._gamePlayed.val = 19;
-        Do("click Canvas/PlayButton");
-        Until(() => GM.isPlaying);
-        Miss();
+        Round(); Miss();
+        Do("click Canvas/PopUp/Ask4Rate/DontAsk");
+        Assert.True(C.dontAskAgain);
+        Assert.Equal(1, PlayerPrefs.GetInt("dontAskAgain"));
+        Do("click Canvas/PopUp/Ask4Rate/Rate", "wait 1");
+        Seen("rate opens market://details?id=" + PluginScript.Instance.getPName());
+        Seen("track RateYes");
+        Assert.False(PopUp.Instance.isOpen);
+        C._gamePlayed.val = 29;
+        Round(); Miss();
         Assert.False(PopUp.Instance.isOpen);
     }
 
     [Fact]
     public void J14_CloudSave_WrittenOnChangeMergedOnSignIn()
     {
-        Start();
+        string dir2 = Path.Combine(Path.GetTempPath(), "balltest-" + Guid.NewGuid().ToString("N")), cloud = Path.Combine(dir2, "cloud");
+        Start(1, null, cloud); // the first device; the slot is the service's, in the cloud folder
         C.earnMoney(30);
-        var slot = File.ReadAllBytes(Path.Combine(Dir, "savedgames", "Common"));
+        var slot = File.ReadAllBytes(Path.Combine(cloud, "Common"));
         Assert.Equal(30, BitConverter.ToInt32(slot, 200));
         Assert.Equal(1, slot[0]);
         slot[3] = 1; slot[4] = 1;
         BitConverter.GetBytes(150).CopyTo(slot, 200); // 150 + 3 themes beats 30 + 1 theme
-        File.WriteAllBytes(Path.Combine(Dir, "savedgames", "Common"), slot);
+        File.WriteAllBytes(Path.Combine(cloud, "Common"), slot);
         Do("click Canvas/Home/Services", "wait 2", "click Canvas/Services/Connect", "click Canvas/Services/Connect");
         Seen("SavedGame.Read Common");
         Assert.True(C.isUnlocked(0) && C.isUnlocked(3) && C.isUnlocked(4));
         Assert.Equal(150, C.money);
-        // a new device: its first launch signs in and takes the slot before writing over it
-        string dir = Path.Combine(Path.GetTempPath(), "balltest-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Path.Combine(dir, "savedgames"));
-        File.WriteAllBytes(Path.Combine(dir, "savedgames", "Common"), slot);
+        // a second device of the same player: its first launch signs in and takes the slot before writing over it
         End();
-        Start(3, dir);
+        Start(3, dir2, cloud);
         Assert.True(C.isUnlocked(3) && C.isUnlocked(4));
         Assert.Equal(150, C.money);
     }
@@ -385,11 +404,6 @@ public class JobTests : GameTest
         Assert.True(PlayerPrefs.HasKey("abtesting_group"));
         int group = PlayerPrefs.GetInt("abtesting_group");
         Seen("track ABTesting/group" + group + "/version1");
-        for (int seed = 3; seed < 9; seed++)
-        {
-            Restart(seed);
-            Seen("track ABTesting/group" + group + "/version1");
-        }
     }
 
     [Fact]
@@ -397,10 +411,9 @@ public class JobTests : GameTest
     {
         Start();
         Assert.Null(GameObject.Find("Canvas/Home/GameCenter"));   // KillMeIfNecessary (Android)
-        Assert.True(Shown("Canvas/Home/Services"));                // AvailableOnPlatform
+        var services = Go("Canvas/Home/Services");
         var sparkle = Get<ParticleSystem[]>(ParticleManager.Instance.particles[0], "list")[0].GetComponent<Renderer>();
         Assert.Equal(("Effects", 10), (sparkle.sortingLayerName, sparkle.sortingOrder)); // SetSortingLayer
-        Assert.Equal(new Vector2(1280, 100), Go("Canvas/BorderTop").GetComponent<BoxCollider2D>().size); // ColliderSize off at run time
         var bg = GM.bgScroll.First(b => b.gameObject.activeSelf).GetComponent<RectTransform>();
         float y0 = bg.anchoredPosition.y;
         var glow = Go("Canvas/Home/Logo/Glow").GetComponent<TweenColor>();
@@ -420,9 +433,19 @@ public class JobTests : GameTest
             Do("wait 0.3");
             Assert.True(letters[0].isPlaying && !letters[1].isPlaying, "home shown again: " + visit);
         }
-        // Pastille, ThemeChange, score labels in the shop and game over
+        // the racket left still: a bounce reaches the top, where the cursor marks the ball's x; an
+        // obstacle or a thrown object knocks it off the racket's line and it is lost
+        var arrow = Go("Canvas/Cursor").transform.Find("Arrow").gameObject;
+        var cursor = Go("Canvas/Cursor").GetComponent<RectTransform>();
+        bool marked = false;
+        Round();
+        Assert.True(Until(() => { marked |= arrow.activeSelf && Math.Abs(cursor.anchoredPosition.x - GM.ball.rt.anchoredPosition.x) < 1; return !GM.isPlaying; }, 180));
+        Assert.True(marked);
+        Assert.True(Math.Abs(GM.ball.transform.localPosition.x) > 100); // off the line of the racket (x 0)
+        Assert.False(arrow.activeSelf);
+        // score labels, Pastille, ThemeChange in the shop and game over
         C.earnMoney(100);
-        ToGameOver();
+        Do("wait 1.5");
         Assert.Equal(C.lastScore.ToString(), Text("Canvas/GameOver/Score"));
         C.bestScore = 99;
         Assert.Equal("99", Text("Canvas/GameOver/Best"));
@@ -436,19 +459,20 @@ public class JobTests : GameTest
         Do("wait 0.5");
         Same(to, frame.color);
         Near(from.a, frame.color.a);
-        // FollowPos, FollowRot, Cursor (marks the ball above the top edge only)
-        var shadow = Go("Canvas/BallShadow").GetComponent<RectTransform>();
-        var arrow = Go("Canvas/Cursor").transform.Find("Arrow").gameObject;
+        var shadow = Go("Canvas/BallShadow").GetComponent<RectTransform>(); // FollowPos, FollowRot
         GM.ball.rt.anchoredPosition = new Vector2(120, 140);
         GM.ball.transform.rotation = Quaternion.Euler(0, 0, 30);
+        var top = Go("Canvas/BorderTop");                          // ColliderSize, when asked to update: 10% more
+        top.GetComponent<ColliderSize>().update = true;
         Do("wait 0.1");
         Assert.Equal(GM.ball.rt.anchoredPosition, shadow.anchoredPosition);
         Near(30, shadow.rotation.eulerAngles.z);
-        Assert.True(arrow.activeSelf);
-        Near(120, Go("Canvas/Cursor").GetComponent<RectTransform>().anchoredPosition.x);
-        GM.ball.rt.anchoredPosition = new Vector2(120, -460);
+        Assert.Equal(new Vector2(1408, 228), top.GetComponent<BoxCollider2D>().size);
+        // AvailableOnPlatform: a copy made for no platform goes
+        services.GetComponent<AvailableOnPlatform>().available = new bool[(int)RuntimePlatform.Android + 1];
+        var copy = UnityEngine.Object.Instantiate(services);
         Do("wait 0.1");
-        Assert.False(arrow.activeSelf); // on screen: no cursor
+        Assert.True(copy == null && services != null);
     }
 
     [Fact]

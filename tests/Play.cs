@@ -24,12 +24,13 @@ public static class P
         .Where(f => !f.IsLiteral && !f.IsInitOnly)
         .Select(f => (f, f.GetValue(null))).ToList();
 
-    // A fresh game (a new data folder unless one is given, to restart on kept data), shown for 1 s.
-    public static void Start(int seed = 1, string dir = null)
+    // A fresh game (a new data folder unless one is given, to restart on kept data; the cloud folder
+    // if given, as the example's --cloud), shown for 1 s.
+    public static void Start(int seed = 1, string dir = null, string cloud = null)
     {
         EngineHost.Reset();
         PluginScript.Reset(); CollectionEventManager.Reset(); FacebookPlugin.Reset(); LocalNotif.Reset();
-        UnityEngine.Advertisements.Advertisement.Reset();
+        UnityEngine.Advertisements.Advertisement.Reset(); SavedGame.folder = cloud;
         foreach (var (f, v) in statics) f.SetValue(null, v);
         Scene.Roots.Clear();
         if (dir == null) { End(); dir = Path.Combine(Path.GetTempPath(), "balltest-" + Guid.NewGuid().ToString("N")); }

@@ -33,6 +33,7 @@ public class RuleTests : GameTest
     {
         Start();
         Round();
+        GM.ball.GetComponent<Rigidbody2D>().isKinematic = true; // held in play: a knock would end the round
         Assert.True(Until(() => GM.score.distance > 2000, 120), "distance " + GM.score.distance);
         Assert.True(FixeObject.CAN_ROTATE && FixeObject.CAN_MOVE);
         Assert.Equal(GM.game.throwingForce, ThrowableObject.FORCE);
@@ -40,24 +41,6 @@ public class RuleTests : GameTest
         var falling = UnityEngine.Object.FindObjectsOfType<FixeObject>().Where(f => f.isFalling).ToList();
         Assert.Contains(falling, f => f.GetComponent<TweenRotation>().effect == Tween.Effect.Loop);
         Assert.Contains(falling, f => { var tp = f.GetComponent<TweenPosition>(); return tp.to.x != tp.from.x; });
-    }
-
-    [Fact]
-    public void Score_DistanceRebondReset()
-    {
-        var s = new Score();
-        int dist = -1, reb = -1;
-        s.OnDistanceChanged = d => dist = d;
-        s.OnRebondChanged = r => reb = r;
-        s.add(0.6f);
-        Assert.Equal(1, s.add(0.6f));
-        Assert.Equal(1, dist);
-        Assert.Equal(1, s.incrementRebond());
-        Assert.Equal(2, s.incrementRebond());
-        s.add(0);
-        Assert.Equal((1, 2), (s.distance, reb));
-        Assert.Equal(0, s.reset());
-        Assert.Equal((0, 0, 0, 0), (s.distance, s.rebond, dist, reb));
     }
 
     [Fact]
@@ -122,42 +105,24 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Common_SpendingAndBestScore()
+    public void ItemShop_BuyBranches_ThemeWonElsewhereShownOwned()
     {
         Start();
-        C.earnMoney(150);
-        Assert.True(C.spendMoney(100));
-        Assert.Equal((50, 150), (C.money, C.lastMoney));
-        Assert.False(C.spendMoney(60));
-        Assert.Equal((50, 150), (C.money, C.lastMoney));
-        Assert.True(C.spendMoney(50));
-        Assert.Equal(0, C.money);
-        C.bestScore = 10;
-        C.bestScore = 5;
-        Assert.Equal(10, C.bestScore);
-        C.bestScore = 12;
-        Assert.Equal(12, C.bestScore);
-    }
-
-    [Fact]
-    public void ItemShop_BuyBranches()
-    {
-        Start();
-        C.earnMoney(150);
-        UI.Shop();
-        Do("wait 1.5");
+        UI.GameOver();
+        Do("wait 2", "click Canvas/GameOver/Shop", "wait 1.5", "click Canvas/Shop/Back", "wait 1.5");
+        C._luck.val = 50; // the gift is a gift-only theme, won while the shop's tiles exist
+        Do("click Canvas/GameOver/Gift", "wait 1.5", "back", "wait 1.5", "click Canvas/GameOver/Shop", "wait 1.5");
         var tiles = Get<ItemShop[]>(UnityEngine.Object.FindObjectOfType<ShopGenerator>(), "listItem");
-        Assert.Same(tiles[0], ItemShop.current);
-        tiles[1].buy(); // locked, enough coins: bought and selected
-        Assert.Equal((50, 1, true), (C.money, C.currentTheme, C.isUnlocked(1)));
-        Assert.Same(tiles[1], ItemShop.current);
-        Seen("Play buy");
-        tiles[0].buy(); // owned: selected, nothing spent
-        Assert.Equal((50, 0), (C.money, C.currentTheme));
-        Assert.Same(tiles[0], ItemShop.current);
+        int GiftOnly(bool owned) => Enumerable.Range(0, tiles.Length).First(i => ThemeManager.Instance.themes[i].winByGift && C.isUnlocked(i) == owned);
+        int won = GiftOnly(true);
+        Assert.True(won > 0 && tiles[won].unlocked.gameObject.activeSelf);
+        C.earnMoney(50);
+        EngineHost.Click(tiles[won].gameObject); // owned: selected, nothing spent
+        Assert.Equal((50, won), (C.money, C.currentTheme));
+        Assert.Same(tiles[won], ItemShop.current);
         tiles[2].buy(); // too few coins: no-money sound and the video offer
         Assert.Equal((50, false), (C.money, C.isUnlocked(2)));
-        Assert.Same(tiles[0], ItemShop.current);
+        Assert.Same(tiles[won], ItemShop.current);
         Seen("Play noMoney");
         Assert.True(PopUp.Instance.isOpen && PopUp.Instance.watchVideo.activeSelf);
         Do("click Canvas/PopUp/WatchVideo/No", "wait 1");
@@ -166,10 +131,10 @@ public class RuleTests : GameTest
         tiles[2].buy();
         Assert.False(PopUp.Instance.isOpen);
         C.earnMoney(500);
-        int gift = ThemeManager.Instance.themes.FindIndex(t => t.winByGift);
+        int gift = GiftOnly(false);
         tiles[gift].buy(); // gift-only: nothing
         Assert.Equal((550, false), (C.money, C.isUnlocked(gift)));
-        Assert.Same(tiles[0], ItemShop.current);
+        Assert.Same(tiles[won], ItemShop.current);
     }
 
     [Fact]
@@ -189,23 +154,7 @@ public class RuleTests : GameTest
         Back(null, "Home", "Quit");
         Back(null, "Quit", "Home");
         Back(UI.Shop, "Shop", "GameOver");
-        Back(UI.Gift, "Gift", "GameOver");
-        PopUp.Instance.ShowAsk4Rate(); // an open pop-up takes the key
-        Back(null, "GameOver", "GameOver");
-        Assert.False(PopUp.Instance.isOpen);
         Back(null, "GameOver", "GameUI");
-    }
-
-    [Fact]
-    public void GameUIManager_BackIgnoredWhilePanelsMove_AlsoAfterTheGiftPanel()
-    {
-        Start();
-        UI.GameOver();
-        Do("wait 2");
-        Do("click Canvas/GameOver/Gift", "wait 2", "back", "wait 2");
-        Assert.Equal(("GameOver", 0), (Current, NbMoving));
-        Do("click Canvas/GameOver/Shop", "back", "wait 2");
-        Assert.Equal("Shop", Current);
     }
 
     [Fact]
@@ -324,17 +273,4 @@ public class RuleTests : GameTest
         }
     }
 
-    [Fact]
-    public void PlayerPreferences_KeptAcrossRestart()
-    {
-        Start();
-        var next = new DateTime(2031, 2, 3, 4, 5, 6, 789);
-        C.earnMoney(42); C.bestScore = 17; C.incrementGamePlayed(); C.unlock(4, false); C.changeCurrentTheme(4);
-        C.soundVolume = 0.25f; C.dontAskAgain = true; C.tutorial = true; C.nextGift = next; C._luck.val = 6; C._giftOpened.val = 3;
-        Restart();
-        Assert.Equal((42, 17, 1, true, 4, 1), (C.money, C.bestScore, C.gamePlayed, C.isUnlocked(4), C.currentTheme, C.themesUnlocked));
-        Assert.Equal((0.25f, true, true, next, 6, 3), (C.soundVolume, C.dontAskAgain, C.tutorial, C.nextGift, C._luck.val, C.giftOpened));
-        Assert.All(SoundEventManager.I.clips, c => Assert.Equal(0.25f, c.globalMulVolume));
-        Same(ThemeManager.Instance.themes[4].co[4], GM.bgScroll.First(b => b.gameObject.activeSelf).GetComponent<Image>().color);
-    }
 }

@@ -1,11 +1,14 @@
 // Stand-in for the device plug-in layer: the game service's saved-game slot, a named blob kept in
-// a file under Application.persistentDataPath/savedgames.
+// a file of the service's folder (the example's --cloud), by default Application.persistentDataPath/savedgames.
 using System.IO;
 using UnityEngine;
 
 public static class SavedGame
 {
-	static string PathOf(string slot) { return Path.Combine(Application.persistentDataPath, "savedgames", slot); }
+	/// <summary>Host-only: the folder that holds the slots, shared by a player's devices; null for the default.</summary>
+	public static string folder;
+
+	static string PathOf(string slot) { return Path.Combine(folder ?? Path.Combine(Application.persistentDataPath, "savedgames"), slot); }
 
 	public static void Write(string slot, byte[] data)
 	{

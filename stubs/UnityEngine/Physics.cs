@@ -1,5 +1,8 @@
 // Stand-in for the Unity engine: plain 2D physics. Bodies move by velocity and gravity; colliders
-// are axis-aligned boxes and circles; overlaps send the collision and trigger messages (no response).
+// are axis-aligned boxes and circles; overlaps send the collision and trigger messages. A contact
+// of non-trigger colliders also responds as Unity's default material (no bounce, mass 1): the dynamic
+// body moves out along the normal and loses the closing part of the relative velocity; two dynamic
+// bodies share both.
 using System;
 using System.Collections.Generic;
 
@@ -13,7 +16,8 @@ namespace UnityEngine
         static Dictionary<(Collider2D, Collider2D), bool> contacts = new(); // value: trigger
         internal static void Reset() => contacts.Clear();
 
-        /// <summary>One physics step: integrate, then Enter / Stay / Exit messages for the overlapping pairs.</summary>
+        /// <summary>One physics step: integrate, respond to contacts, then Enter / Stay / Exit messages for the
+        /// overlapping pairs (relativeVelocity as before the response).</summary>
         internal static void Simulate(float dt)
         {
             var cols = new List<Collider2D>();
@@ -38,20 +42,43 @@ namespace UnityEngine
                     if (ra is null && rb is null || ReferenceEquals(ra, rb)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     // contacts need a dynamic body; triggers need any body
-                    if (!trigger && !Dynamic(ra) && !Dynamic(rb) || !Overlap(shapes[i], shapes[j])) continue;
+                    if (!trigger && !Dynamic(ra) && !Dynamic(rb) || Contact(shapes[i], shapes[j]).depth < 0) continue;
                     now[a.id < b.id ? (a, b) : (b, a)] = trigger;
                 }
+            var rel = new Dictionary<(Collider2D, Collider2D), Vector2>();
+            foreach (var k in now.Keys) rel[k] = Rel(k);
+            foreach (var kv in now) if (!kv.Value) Respond(kv.Key.Item1, kv.Key.Item2);
             var old = contacts;
             contacts = now;
             foreach (var kv in old)
-                if (!now.TryGetValue(kv.Key, out var t) || t != kv.Value) Send(kv.Key, kv.Value, "Exit");
+                if (!now.TryGetValue(kv.Key, out var t) || t != kv.Value) Send(kv.Key, kv.Value, "Exit", Rel(kv.Key));
             foreach (var kv in now)
-                Send(kv.Key, kv.Value, !old.TryGetValue(kv.Key, out var t) || t != kv.Value ? "Enter" : "Stay");
+                Send(kv.Key, kv.Value, !old.TryGetValue(kv.Key, out var t) || t != kv.Value ? "Enter" : "Stay", rel[kv.Key]);
         }
 
         static bool Dynamic(Rigidbody2D r) => !(r is null) && !r.isKinematic;
+        static Vector2 V(Collider2D c) => c.attachedRigidbody is Rigidbody2D r ? r.velocity : Vector2.zero;
+        static Vector2 Rel((Collider2D a, Collider2D b) k) => V(k.b) - V(k.a); // b's velocity seen from a
 
-        static void Send((Collider2D a, Collider2D b) k, bool trigger, string phase)
+        // Unity's default material: the dynamic side (half each if both) moves out of the overlap along
+        // the normal and takes the closing part of the relative velocity, none of the bounce.
+        static void Respond(Collider2D a, Collider2D b)
+        {
+            Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+            var (n, depth) = Contact(Shape(a), Shape(b)); // n from a to b
+            if (depth < 0) return; // already moved apart by an earlier contact
+            float wa = Dynamic(ra) ? Dynamic(rb) ? 0.5f : 1 : 0, wb = Dynamic(rb) ? 1 - wa : 0;
+            Vector2 r = Rel((a, b));
+            float closing = Math.Min(r.x * n.x + r.y * n.y, 0);
+            foreach (var (body, w) in new[] { (ra, -wa), (rb, wb) })
+            {
+                if (w == 0) continue;
+                body.transform.position += (Vector3)(n * (depth * w));
+                body.velocity -= n * (closing * w);
+            }
+        }
+
+        static void Send((Collider2D a, Collider2D b) k, bool trigger, string phase, Vector2 rel)
         {
             if (trigger)
             {
@@ -60,10 +87,8 @@ namespace UnityEngine
                 Engine.Send(k.b.gameObject, "OnTrigger" + phase + "2D", k.a);
                 return;
             }
-            Rigidbody2D ra = k.a.attachedRigidbody, rb = k.b.attachedRigidbody;
-            Vector2 va = ra is null ? Vector2.zero : ra.velocity, vb = rb is null ? Vector2.zero : rb.velocity;
-            Engine.Send(k.a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = k.b, relativeVelocity = vb - va });
-            Engine.Send(k.b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = k.a, relativeVelocity = va - vb });
+            Engine.Send(k.a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = k.b, relativeVelocity = rel });
+            Engine.Send(k.b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = k.a, relativeVelocity = -rel });
         }
 
         // World centre, and half size (box) or radius (circle, size.y < 0).
@@ -74,18 +99,20 @@ namespace UnityEngine
                 : (c, new Vector2(((CircleCollider2D)col).radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)), -1));
         }
 
-        static bool Overlap((Vector2 c, Vector2 size) a, (Vector2 c, Vector2 size) b)
+        // Where two shapes meet: the normal from a to b and the depth of the overlap (< 0: apart). A box
+        // against a box is its centre against the summed box; a circle against a box is its centre
+        // against the nearest point of the box, or out through the nearer side when inside.
+        static (Vector2 n, float depth) Contact((Vector2 c, Vector2 size) a, (Vector2 c, Vector2 size) b)
         {
-            if (a.size.y < 0 && b.size.y >= 0) (a, b) = (b, a);
+            if (a.size.y < 0 && b.size.y >= 0) { var (m, dep) = Contact(b, a); return (-m, dep); }
             Vector2 d = b.c - a.c;
-            if (a.size.y >= 0)
-            {
-                if (b.size.y >= 0) return Math.Abs(d.x) <= a.size.x + b.size.x && Math.Abs(d.y) <= a.size.y + b.size.y;
-                float dx = Math.Max(Math.Abs(d.x) - a.size.x, 0), dy = Math.Max(Math.Abs(d.y) - a.size.y, 0);
-                return dx * dx + dy * dy <= b.size.x * b.size.x;
-            }
-            float r = a.size.x + b.size.x;
-            return d.sqrMagnitude <= r * r;
+            if (a.size.y < 0) { float l = d.magnitude; return (l > 0 ? d / l : new Vector2(0, 1), a.size.x + b.size.x - l); }
+            float r = b.size.y < 0 ? b.size.x : 0; // a circle b: its radius, else b's half size joins a's
+            Vector2 h = b.size.y < 0 ? a.size : a.size + b.size;
+            Vector2 o = d - new Vector2(Mathf.Clamp(d.x, -h.x, h.x), Mathf.Clamp(d.y, -h.y, h.y)); // from the box
+            float ol = o.magnitude, px = h.x - Math.Abs(d.x), py = h.y - Math.Abs(d.y);
+            if (ol > 0) return (o / ol, r - ol);
+            return px < py ? (new Vector2(d.x < 0 ? -1 : 1, 0), px + r) : (new Vector2(0, d.y < 0 ? -1 : 1), py + r);
         }
     }
 
