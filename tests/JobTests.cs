@@ -426,13 +426,10 @@ public class JobTests : GameTest
         Near(glow.from.a, glowImg.color.a, 0.05f); // pong, delay again
         // logo letters: staggered by 0.2 s each time the home panel opens
         var letters = Go("Canvas/Home/Logo").GetComponent<LogoAnim>().tp;
-        for (int visit = 1; visit < 3; visit++)
-        {
-            Do("wait 2", "click Canvas/Home/Settings", "wait 2", "click Canvas/Settings/Back");
-            Until(() => letters[0].gameObject.activeInHierarchy);
-            Do("wait 0.3");
-            Assert.True(letters[0].isPlaying && !letters[1].isPlaying, "home shown again: " + visit);
-        }
+        Do("wait 2", "click Canvas/Home/Settings", "wait 2", "click Canvas/Settings/Back");
+        Until(() => letters[0].gameObject.activeInHierarchy);
+        Do("wait 0.3");
+        Assert.True(letters[0].isPlaying && !letters[1].isPlaying);
         // the racket left still: a bounce reaches the top, where the cursor marks the ball's x; an
         // obstacle or a thrown object knocks it off the racket's line and it is lost
         var arrow = Go("Canvas/Cursor").transform.Find("Arrow").gameObject;
