@@ -28,13 +28,6 @@ public abstract class PlayerPreferenceKey
 	{
 		changed += a;
 	}
-
-	protected string Cell(int i, int size)
-	{
-		if(i < 0 || i >= size)
-			throw new IndexOutOfRangeException(key + "[" + i + "]");
-		return key + "_" + i;
-	}
 }
 
 /// <summary>
@@ -111,16 +104,14 @@ public class PlayerPreferenceDateTime : PlayerPreferenceValue<DateTime>
 [Serializable]
 public class PlayerPreferenceArrayBool : PlayerPreferenceKey
 {
-	public int size = 200;
-
 	public bool this[int i]
 	{
-		get { return PlayerPrefs.GetInt(Cell(i, size)) != 0; }
+		get { return PlayerPrefs.GetInt(key + "_" + i) != 0; }
 		set
 		{
 			if(this[i] == value)
 				return;
-			PlayerPrefs.SetInt(Cell(i, size), value ? 1 : 0);
+			PlayerPrefs.SetInt(key + "_" + i, value ? 1 : 0);
 			changed();
 		}
 	}

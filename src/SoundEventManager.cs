@@ -1,7 +1,8 @@
 /*
- * Plays the game's sounds through AudioSources on its own object, at the clip's globalMulVolume. Play uses one source, so a new Play cuts the last one; PlayMulti takes a free
- * source (or adds one) so sounds overlap; PlayLoop gives each looping clip its own source and
- * StopLoop fades it out. Delays and clip ends are counted in real time, as audio ignores timeScale.
+ * Plays the game's sounds through AudioSources on its own object, at the clip's globalMulVolume.
+ * Play uses one source, so a new Play cuts the last one; PlayMulti takes a free source (or adds
+ * one) so sounds overlap; PlayLoop gives each looping clip its own source and StopLoop fades it
+ * out. Delays and clip ends are counted in real time, as audio ignores timeScale.
  */
 using System;
 using System.Collections;
