@@ -54,8 +54,15 @@ public class JobTests : GameTest
         Do("wait 0.5");
         Assert.True(GM.ball.transform.localPosition.y < -20);
         float top = -1e4f; // a bounce from the still racket reaches the top border, which sends the ball back
-        Until(() => { top = Math.Max(top, GM.ball.transform.localPosition.y); return false; }, 13);
+        bool crossed = false; // a thrown object started beyond a side border (x 540 to 640) flies through it
+        var thrown = Get<ThrowableObject[]>(GM.throwableGenerator, "objList");
+        Until(() => {
+            top = Math.Max(top, GM.ball.transform.localPosition.y);
+            crossed |= thrown.Any(o => !o.GetComponent<Rigidbody2D>().isKinematic && Math.Abs(Get<Vector2>(o, "initPos").x) > 640
+                && Math.Abs(o.GetComponent<RectTransform>().anchoredPosition.x) < 540);
+            return crossed; }, 13);
         Assert.InRange(top, 960, 1010); // above the top edge, below borderTop (1060) less the ball's radius
+        Assert.True(crossed);
         int bounces = GM.score.rebond;
         Assert.True(bounces >= 2);
         Assert.Equal(bounces.ToString(), Text("Canvas/GameUI/Score"));

@@ -319,7 +319,7 @@ namespace UnityEngine
         }
 
         /// <summary>Drops all objects (no messages), time back to 0, timeScale 1, input cleared,
-        /// no named layers, no contacts, PlayerPrefs reloaded on next use.</summary>
+        /// no named or ignored layers, no contacts, PlayerPrefs reloaded on next use.</summary>
         public static void Reset() { Engine.Reset(); QuitRequested = false; }
     }
 }

@@ -2,7 +2,7 @@
 // are axis-aligned boxes and circles; overlaps send the collision and trigger messages. A contact
 // of non-trigger colliders also responds as Unity's default material (no bounce, mass 1): the dynamic
 // body moves out along the normal and loses the closing part of the relative velocity; two dynamic
-// bodies share both.
+// bodies share both. Colliders on a pair of layers set to ignore each other never meet.
 using System;
 using System.Collections.Generic;
 
@@ -14,7 +14,15 @@ namespace UnityEngine
     {
         static readonly Vector2 gravity = new Vector2(0, -9.81f);
         static Dictionary<(Collider2D, Collider2D), bool> contacts = new(); // value: trigger
-        internal static void Reset() => contacts.Clear();
+        static readonly HashSet<(int, int)> ignored = new();
+        internal static void Reset() { contacts.Clear(); ignored.Clear(); }
+
+        /// <summary>Colliders on these two layers have no contact at all (no response, no messages).</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var k = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) ignored.Add(k); else ignored.Remove(k);
+        }
 
         /// <summary>One physics step: integrate, respond to contacts, then Enter / Stay / Exit messages for the
         /// overlapping pairs (relativeVelocity as before the response).</summary>
@@ -40,6 +48,8 @@ namespace UnityEngine
                     Collider2D a = cols[i], b = cols[j];
                     Rigidbody2D ra = rbs[i], rb = rbs[j];
                     if (ra is null && rb is null || ReferenceEquals(ra, rb)) continue;
+                    int la = a.gameObject.layer, lb = b.gameObject.layer;
+                    if (ignored.Contains((Math.Min(la, lb), Math.Max(la, lb)))) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     // contacts need a dynamic body; triggers need any body
                     if (!trigger && !Dynamic(ra) && !Dynamic(rb) || Contact(shapes[i], shapes[j]).depth < 0) continue;
