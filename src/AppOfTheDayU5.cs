@@ -258,6 +258,9 @@ public class AppOfTheDayU5 : MonoBehaviour {
 
 			onloaded(t);
 			texture = t;
+			if (target != null && !String.IsNullOrEmpty(callback)) {
+				target.SendMessage(callback, SendMessageOptions.DontRequireReceiver);
+			}
 		}
 		else{
 			WWW www = new WWW(url);
@@ -267,8 +270,8 @@ public class AppOfTheDayU5 : MonoBehaviour {
 			{
 				File.WriteAllBytes(path,www.bytes);
 
-				onloaded(www.texture);
 				texture = www.texture;
+				onloaded(texture);
 				if (target != null && !String.IsNullOrEmpty(callback)) {
 					target.SendMessage(callback, SendMessageOptions.DontRequireReceiver);
 				}

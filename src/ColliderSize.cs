@@ -20,7 +20,7 @@ public class ColliderSize : MonoBehaviour {
                                                              t.rect.height + (t.rect.width * pourcent) / 100);
             }
             if (GetComponent<CircleCollider2D>() != null) {
-                GetComponent<CircleCollider2D>().offset = new Vector2(t.rect.width/t.pivot.x, t.rect.height/(1-t.pivot.y));
+                GetComponent<CircleCollider2D>().offset = new Vector2(t.rect.width*(0.5f-t.pivot.x), t.rect.height*(0.5f-t.pivot.y));
                 GetComponent<CircleCollider2D>().radius = t.rect.width/2 + (t.rect.width * pourcent) / 100;
             }
             update = false;

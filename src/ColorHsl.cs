@@ -65,7 +65,8 @@ public class ColorHsl
 		
 		float h_ = 0.0f;
 		
-		if (min == c.r) { h_ = ((c.g - c.b) / c2) % 6; }
+		if (c2 == 0) { h_ = 0; }
+		else if (min == c.r) { h_ = ((c.g - c.b) / c2) % 6; }
 		else if (min == c.g) { h_ = (c.b -c.r) / c2 + 2; }
 		else if (min == c.b) { h_ = (c.r - c.g) / c2 + 4;}
 		
@@ -174,7 +175,7 @@ public class ColorHsl
 			R1 = X;
 			B1 = C;
 		}
-		else if (H2 < 6)
+		else
 		{
 			R1 = C;
 			B1 = X;

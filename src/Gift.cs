@@ -67,7 +67,7 @@ public class Gift : Panel{
 
     protected override void FinishReverse() {
         base.FinishReverse();
-        StopCoroutine(timeCountDown());
+        StopCoroutine(countDown);
         Init();
     }
 
@@ -157,7 +157,7 @@ public class Gift : Panel{
         }
         textTime.canvasRenderer.SetAlpha(0);
         textTime.gameObject.SetActive(true);
-        StartCoroutine(timeCountDown());
+        StartCoroutine(countDown = timeCountDown());
 
         btn.gameObject.SetActive(true);
         light.gameObject.SetActive(true);
@@ -167,6 +167,7 @@ public class Gift : Panel{
     }
     int piece;
     string translate;
+    IEnumerator countDown;
     public override void Hide() {
         SoundEventManager.I.StopLoop(giftLoop,0.8f);
         isShown = false;

@@ -17,7 +17,7 @@ public class GiftButton : MonoBehaviour {
 	}
 
     void OnDisable() {
-        StopCoroutine(timeCountDown());
+        StopCoroutine(countDown);
     }
 
     void OnApplicationPause() {
@@ -31,7 +31,7 @@ public class GiftButton : MonoBehaviour {
             timeTxt.gameObject.SetActive(true);
             btn.interactable = false;
             enable = false;
-            StartCoroutine(timeCountDown());
+            StartCoroutine(countDown = timeCountDown());
         } else {
             t.Reset();
             t.Play();
@@ -41,6 +41,7 @@ public class GiftButton : MonoBehaviour {
         }
     }
     bool enable;
+    IEnumerator countDown;
     IEnumerator timeCountDown() {
         while (Common.Instance.restTime.TotalSeconds > 0) {
             timeTxt.text = Common.Instance.restTimeString;

@@ -11,7 +11,7 @@ public class KillMeIfNecessary : MonoBehaviour {
     void Awake() {
         if (KillMeIfIOS){
         }
-        if (KillMeIfAndroid)
+        if (KillMeIfAndroid && Application.platform == RuntimePlatform.Android)
         {
             DestroyImmediate(this.gameObject);
         }

@@ -71,6 +71,12 @@ public class MoneyLabel : MonoBehaviour
 		startAnim(m);
 	}
 
+	void OnDestroy()
+	{
+		if(Common.Instance != null)
+			Common.Instance._money.onchange -= OnChange;
+	}
+
 	/// <summary>
 	/// Raises the enable event.
 	/// </summary>

@@ -15,12 +15,12 @@ public class Panel : MonoBehaviour
     {
         if (init)return;
         init = true;
-        Tween max = anims [0];
-        for (int i = 1; i < anims.Length; i++) {
+        Tween max = null;
+        for (int i = 0; i < anims.Length; i++) {
             if (anims [i] == null)continue;
             if (!anims [i].gameObject.activeSelf)continue;
             if (!anims [i].enabled)continue;
-            if (anims [i].delay + anims [i].time > max.delay + max.time)max = anims [i];
+            if (max == null || anims [i].delay + anims [i].time > max.delay + max.time)max = anims [i];
         }
         max.OnFinish = Finish;
     }
@@ -98,7 +98,7 @@ public class Panel : MonoBehaviour
     public virtual void Hide ()
     {
         if (!isShown || _isReverse)return;
-        nbMoving++;
+        if (!_isForward)nbMoving++;
         _isForward = false;
         _isReverse = true;
         for (int i = 0; i < anims.Length; i++) {

@@ -84,7 +84,7 @@ public class Racket : MonoBehaviour {
                 Vector2 v = new Vector2(cur.x - lastCursor.x, cur.y-lastCursor.y);
                 lastCursor = cur;
                 fromPosition = transform.localPosition;
-                toPosition = fromPosition + transform.parent.InverseTransformPoint(v);
+                toPosition = fromPosition + transform.parent.InverseTransformVector(v);
                 if (toPosition.x >= NFO.Instance.screenSize.x / 2) {
                     toPosition.x = NFO.Instance.screenSize.x / 2;
                 }

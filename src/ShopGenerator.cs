@@ -38,7 +38,7 @@ public class ShopGenerator : MonoBehaviour {
 
 			listItem = new ItemShop[ThemeManager.Instance.themes.Count];
 
-			int nPages = Mathf.CeilToInt((listItem.Length / (maxLine * maxColumn))) + 1;
+			int nPages = Mathf.CeilToInt((listItem.Length / (float)(maxLine * maxColumn)));
 			listPage = new GameObject[nPages];
 			float[] listPos = new float[nPages];
             float cpos = 0;

@@ -65,6 +65,11 @@ public class ThemeChange : MonoBehaviour
         ThemeManager.Instance.OnThemeChange += themeChangeFade;
     }
 
+    private void OnDestroy ()
+    {
+        if (ThemeManager.Instance != null) ThemeManager.Instance.OnThemeChange -= themeChangeFade;
+    }
+
     private void themeChangeFade (Theme t)
     {
         if (l == null)return;

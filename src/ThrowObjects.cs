@@ -32,7 +32,7 @@ public class ThrowObjects : MonoBehaviour {
 
     public void Init(int nbobj) {
         index = 0;
-        if (objList == null) objList = new ThrowableObject[nbobj];
+        if (objList == null || objList.Length < nbobj) System.Array.Resize(ref objList, nbobj);
         int idPrefab;
         for (int x = nbObjList; x < nbobj; x++) {
             idPrefab = Random.Range(0, prefabs.Length);

@@ -21,6 +21,7 @@ public class ThrowableObject : MonoBehaviour {
     public void Init(Vector2 pos) {
         initPos = pos;
         mRigidbody.isKinematic = true;
+        mRigidbody.velocity = Vector2.zero;
         GetComponent<RectTransform>().anchoredPosition = pos;
         mRigidbody.gravityScale = 0.1f;
         GetComponent<Collider2D>().isTrigger = true;

@@ -96,7 +96,7 @@ public abstract class Tween : MonoBehaviour {
 
     private void RestartWithEffect ()
     {
-        if (effect == Effect.Loop) Play ();
+        if (effect == Effect.Loop) { if (_isReverse) PlayReverse (); else Play (); }
         else if (effect == Effect.Pong) {
             if (_isForward) {
                 _isForward = false;

@@ -75,6 +75,10 @@ public class JobTests : GameTest
         Seen("Play throwLaunch");
         Do("touch 540 960", "move 700 960", "wait 0.05");
         Near(160, GM.racket.transform.localPosition.x, 2);
+        Go("Canvas").transform.position = new Vector3(1, 0, 0); // the racket's parent off the world origin
+        Do("move 800 960", "wait 0.05");
+        Near(260, GM.racket.transform.localPosition.x, 2);
+        Go("Canvas").transform.position = Vector3.zero;
         Do("move 2000 960", "wait 0.05");
         Near(540, GM.racket.transform.localPosition.x, 1);
         Do("release");
@@ -132,6 +136,11 @@ public class JobTests : GameTest
             Assert.Equal(s.banner, Ads.Banner.isShowing);
         }
         foreach (var s in steps) Check(s);
+        UI.Settings();
+        Do("wait 0.6");
+        UI.Home(); // while the settings panel still opens
+        Do("wait 2");
+        Assert.Equal(("Home", 0), (Current, NbMoving));
         Round();
         Assert.False(Ads.Banner.isShowing);
         Miss();
@@ -431,12 +440,20 @@ public class JobTests : GameTest
         Near(glow.to.a, glowImg.color.a, 0.05f); // play on start
         Do("wait 1.6");
         Near(glow.from.a, glowImg.color.a, 0.05f); // pong, delay again
+        glow.effect = TweenColor.Effect.Loop; glow.delay = 0; // a loop played in reverse runs in reverse again
+        glow.PlayReverse();
+        Do("wait 1.1");
+        Near(glow.to.a - 0.06f, glowImg.color.a, 0.03f);
         // logo letters: staggered by 0.2 s each time the home panel opens
         var letters = Go("Canvas/Home/Logo").GetComponent<LogoAnim>().tp;
         Do("wait 2", "click Canvas/Home/Settings", "wait 2", "click Canvas/Settings/Back");
         Until(() => letters[0].gameObject.activeInHierarchy);
         Do("wait 0.3");
         Assert.True(letters[0].isPlaying && !letters[1].isPlaying);
+        letters[0].effect = Tween.Effect.Loop; // as the glow's, from y 0 to 400 again
+        letters[0].PlayReverse();
+        Do("wait 0.55");
+        Assert.InRange(letters[0].transform.localPosition.y, 0, 200);
         // the racket left still: a bounce reaches the top, where the cursor marks the ball's x; an
         // obstacle or a thrown object knocks it off the racket's line and it is lost
         var arrow = Go("Canvas/Cursor").transform.Find("Arrow").gameObject;

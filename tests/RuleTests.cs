@@ -41,6 +41,8 @@ public class RuleTests : GameTest
         var falling = UnityEngine.Object.FindObjectsOfType<FixeObject>().Where(f => f.isFalling).ToList();
         Assert.Contains(falling, f => f.GetComponent<TweenRotation>().effect == Tween.Effect.Loop);
         Assert.Contains(falling, f => { var tp = f.GetComponent<TweenPosition>(); return tp.to.x != tp.from.x; });
+        // thrown objects put back at their start are still there
+        Assert.All(Get<ThrowableObject[]>(GM.throwableGenerator, "objList"), o => Assert.True(!o.GetComponent<Rigidbody2D>().isKinematic || o.GetComponent<Rigidbody2D>().velocity == Vector2.zero));
     }
 
     [Fact]

@@ -32,6 +32,7 @@ namespace UnityEngine
             var q = Quaternion.Inverse(lr) * ((p is null ? v : p.InverseTransformPoint(v)) - lp);
             return new Vector3(Div(q.x, ls.x), Div(q.y, ls.y), Div(q.z, ls.z));
         }
+        public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
         public Transform parent => p;
