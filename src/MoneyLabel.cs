@@ -71,6 +71,9 @@ public class MoneyLabel : MonoBehaviour
 		startAnim(m);
 	}
 
+	/// <summary>
+	/// Stops listening to the money when the label goes.
+	/// </summary>
 	void OnDestroy()
 	{
 		if(Common.Instance != null)
