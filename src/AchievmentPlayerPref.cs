@@ -10,7 +10,7 @@ public class AchievmentPlayerPref : MonoBehaviour {
     public bool debug = false;
 
     [Serializable]
-    public class A : ObservableRoot
+    public class Observer : ObservableRoot
     {
         public ScriptFieldIntObservable preference;
 
@@ -21,7 +21,7 @@ public class AchievmentPlayerPref : MonoBehaviour {
     }
 
     [Serializable]
-    public class B : ObservableRoot
+    public class ObserverArrayInt : ObservableRoot
     {
         public ScriptFieldPlayerPreferenceArrayInt preference;
         public int index;
@@ -39,7 +39,7 @@ public class AchievmentPlayerPref : MonoBehaviour {
     }
 
     [Serializable]
-    public class C : ObservableRoot
+    public class ObserverArray2DInt : ObservableRoot
     {
         public ScriptFieldPlayerPreferenceArray2DInt preference;
         public int index1;
@@ -58,7 +58,7 @@ public class AchievmentPlayerPref : MonoBehaviour {
     }
 
     [Serializable]
-    public class D : ObservableRoot
+    public class ObserverBool : ObservableRoot
     {
         public ScriptFieldPlayerPreferenceBool preference;
 
@@ -163,20 +163,20 @@ public class AchievmentPlayerPref : MonoBehaviour {
     }
 
     public GameObject defaultObservable;
-    public List<A> observers;
-    public List<B> observersArrayInt;
-    public List<C> observersArray2DInt;
-    public List<D> observersBool;
+    public List<Observer> observers;
+    public List<ObserverArrayInt> observersArrayInt;
+    public List<ObserverArray2DInt> observersArray2DInt;
+    public List<ObserverBool> observersBool;
     private bool synchronised;
     private float lastcheck;
 	public IEnumerable<ObservableRoot> observables() {
-		foreach (A o in  observers)
+		foreach (Observer o in  observers)
 			yield return o;
-		foreach (B o in observersArrayInt)
+		foreach (ObserverArrayInt o in observersArrayInt)
 			yield return o;
-		foreach (C o in observersArray2DInt)
+		foreach (ObserverArray2DInt o in observersArray2DInt)
 			yield return o;
-        foreach (D o in observersBool)
+        foreach (ObserverBool o in observersBool)
             yield return o;
 	}
 
@@ -207,22 +207,22 @@ public class AchievmentPlayerPref : MonoBehaviour {
         if (Core.IsAmazon())
         return;
 		
-		foreach (A a in observers)
+		foreach (Observer a in observers)
         {
             a.preference.f.addObserver(a.onchange);
         }
 
-        foreach (B b in observersArrayInt)
+        foreach (ObserverArrayInt b in observersArrayInt)
         {
             b.preference.f.onchange += b.onchange;
         }
 
-        foreach (C c in observersArray2DInt)
+        foreach (ObserverArray2DInt c in observersArray2DInt)
         {
             c.preference.f.onchange += c.onchange;
         }
 
-        foreach (D d in observersBool)
+        foreach (ObserverBool d in observersBool)
         {
             d.preference.f.onchange += d.onchange;
         }
