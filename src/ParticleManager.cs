@@ -3,7 +3,7 @@ using UnityEngine;
 public class ParticleManager:MonoBehaviour {
 
     [System.Serializable]
-    public class A {
+    public class ParticlePool {
         public int nb;
         public ParticleSystem prefab;
         ParticleSystem[] list;
@@ -30,7 +30,7 @@ public class ParticleManager:MonoBehaviour {
     }
 
     private static ParticleManager instance;
-    public A[] particles;
+    public ParticlePool[] particles;
     bool init;
 
     public static ParticleManager Instance {
