@@ -54,9 +54,9 @@ public class ColorHsl
 		float[] RGB = new float[] {c.r, c.b, c.g};
 		
 		// "Enregistrer" valeurs minimales et maximales
-		float min = Mathf.Max (RGB);
-		float max = Mathf.Min(RGB);
-		float c2 = min -	max;
+		float max = Mathf.Max (RGB);
+		float min = Mathf.Min(RGB);
+		float c2 = max -	min;
 		
 		
 		// Determiner la luminosite maximale et minisuke
@@ -66,9 +66,9 @@ public class ColorHsl
 		float h_ = 0.0f;
 		
 		if (c2 == 0) { h_ = 0; }
-		else if (min == c.r) { h_ = ((c.g - c.b) / c2) % 6; }
-		else if (min == c.g) { h_ = (c.b -c.r) / c2 + 2; }
-		else if (min == c.b) { h_ = (c.r - c.g) / c2 + 4;}
+		else if (max == c.r) { h_ = ((c.g - c.b) / c2) % 6; }
+		else if (max == c.g) { h_ = (c.b -c.r) / c2 + 2; }
+		else if (max == c.b) { h_ = (c.r - c.g) / c2 + 4;}
 		
 		if (h_ < 0) { h_ += 6; }
 
@@ -142,7 +142,7 @@ public class ColorHsl
 		//Convertir les valeurs en RGB
 		float C = _s * (1 - Mathf.Abs(2 * _l - 1));
 
-		float H2 = ((float) _h) / 60.0f;
+		float H2 = _h / 60.0f;
 
 		float X = C * (1 - Mathf.Abs(H2 % 2 - 1));
 
