@@ -61,7 +61,7 @@ public class FixeObject : MonoBehaviour
         if (CAN_ROTATE)
         {
             int r = Random.Range(0, GameManager.Instance.score.distance);
-            if (r > 500)
+            if (r > Game.MAX_SCORE_ROTATE)
             {
                 tr.effect = Tween.Effect.Loop;
                 tr.Play();
@@ -82,7 +82,7 @@ public class FixeObject : MonoBehaviour
         if (CAN_MOVE)
         {
             int r = Random.Range(0, GameManager.Instance.score.distance);
-            if (r > 1000)
+            if (r > Game.MAX_SCORE_MOVE)
             {
                 if (cont.anchorMax.x == 0)
                 {

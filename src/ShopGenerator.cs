@@ -86,7 +86,7 @@ public class ShopGenerator : MonoBehaviour {
 				listItem[i].transform.SetParent(listPage[npage].transform);
 				listItem[i].transform.localScale = Vector3.one;
 
-				listItem[i].Init(i, 100);
+				listItem[i].Init(i, Common.SHOP_PRICE);
 
 			}
 		}

@@ -21,7 +21,7 @@ public class SkinButton : MonoBehaviour
         if (themeEarned > Common.Instance.themesUnlocked)
             Common.Instance._themesUnlocked.val = themeEarned;
 
-		if (Common.Instance.money >= 100 && themeAlready > Common.Instance.themesUnlocked) {
+		if (Common.Instance.money >= Common.SHOP_PRICE && themeAlready > Common.Instance.themesUnlocked) {
 			img.gameObject.SetActive (true);
 		} else {
 			img.gameObject.SetActive (false);
