@@ -234,8 +234,7 @@ public class AppOfTheDayU5 : MonoBehaviour {
 
 		if(www.error == null){
 			
-			string txt = www.text;
-			File.WriteAllText(Application.persistentDataPath + "/appofdayios",txt);
+			File.WriteAllText(Application.persistentDataPath + "/appofdayios",www.text);
 		}
 	}
 

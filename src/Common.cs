@@ -267,9 +267,7 @@ public class Common : DataBehaviour {
     {
         _giftOpened.val++;
 
-        double d = Convert.ToDouble(Mathf.Clamp(giftOpened * 5,0,144));
-
-        _nextGift.val = DateTime.Now.AddMinutes(d);
+        _nextGift.val = DateTime.Now.AddMinutes(Mathf.Clamp(giftOpened * 5,0,144));
 
         int gift = UnityEngine.Random.Range(_luck.val, 101-_luck.val);
         int amount = 0;

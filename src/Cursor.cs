@@ -30,7 +30,7 @@ public class Cursor : MonoBehaviour
         Init();
         float y = ball.anchoredPosition.y + (ball.rect.y / 2);
 
-        if (y >= (0))
+        if (y >= 0)
         {
             img.gameObject.SetActive(true);
             rt.anchoredPosition = new Vector2(ball.anchoredPosition.x, rt.anchoredPosition.y);

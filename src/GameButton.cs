@@ -64,9 +64,9 @@ public class GameButton : MonoBehaviour {
 		if (Panel.isMoving)
 			return;
 
-		SoundEventManager.I.Play (click, new Action (() => {
+		SoundEventManager.I.Play (click, () => {
           GameUIManager.Instance.GPGS();
-		}));
+		});
 
         PluginScript.Instance.track("Home/GPGS");
     }
@@ -138,7 +138,7 @@ public class GameButton : MonoBehaviour {
             return;
         }
 
-    	SoundEventManager.I.Play (click, new Action (() => {
+    	SoundEventManager.I.Play (click, () => {
             int rebond = GameManager.Instance.score.rebond;
             string name = TextManager.translate ["app_name"];
 
@@ -148,7 +148,7 @@ public class GameButton : MonoBehaviour {
                 name,
 				TextManager.translate ["res_FB_caption"].Replace ("%1s", rebond.ToString ()),
 			TextManager.translate ["res_FB_desc"]);
-		}));
+		});
 		PluginScript.Instance.track ("GameOver/ShareFB");
 	}
 

@@ -121,7 +121,7 @@ public class GameManager:MonoBehaviour{
     }
 
     public void changeBackgroundRandom() {
-        changeBackground((int)UnityEngine.Random.Range(0, bgScroll.Length));
+        changeBackground(UnityEngine.Random.Range(0, bgScroll.Length));
     }
 
     public void changeBackground(int index) {

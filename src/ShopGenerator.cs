@@ -48,7 +48,7 @@ public class ShopGenerator : MonoBehaviour {
 			for (int i = 0; i < listPage.Length; i++) {
 
 				// instance une page et la place sur l'écran
-				listPage[i] = Instantiate(page) as GameObject;
+				listPage[i] = Instantiate(page);
 				listPage[i].transform.SetParent(transform);
 				listPage[i].transform.localScale = Vector3.one;
 
@@ -82,7 +82,7 @@ public class ShopGenerator : MonoBehaviour {
 
 
 				// instance l'item dans le dossier correspondant
-				listItem[i] = (Instantiate(item) as GameObject).GetComponent<ItemShop>();
+				listItem[i] = Instantiate(item).GetComponent<ItemShop>();
 				listItem[i].transform.SetParent(listPage[npage].transform);
 				listItem[i].transform.localScale = Vector3.one;
 
