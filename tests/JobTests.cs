@@ -15,7 +15,7 @@ public class JobTests : GameTest
     static void ToGameOver() { Round(); Miss(); Assert.Equal("GameOver", Current); }
 
     [Fact]
-    public void J01_Launch_FirstTimeSetupThenProgressKept()
+    public void Launch_FirstTimeSetupThenProgressKept()
     {
         Start();
         Assert.Equal("Home", Current);
@@ -38,7 +38,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J02_PlayRound_TutorialCountdownBouncesAndGameOver()
+    public void PlayRound_TutorialCountdownBouncesAndGameOver()
     {
         Start();
         Do("click Canvas/PlayButton", "wait 0.5");
@@ -98,7 +98,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J03_PauseAndResume_InPlay()
+    public void PauseAndResume_InPlay()
     {
         Start();
         Round();
@@ -119,7 +119,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J04_Navigate_ButtonsBackKeyAndBanner()
+    public void Navigate_ButtonsBackKeyAndBanner()
     {
         Start();
         Do("click Canvas/Home/Settings", "back", "wait 1.5");
@@ -154,7 +154,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J05_Shop_TilesBuyThemeScrollBadgeAndCoins()
+    public void Shop_TilesBuyThemeScrollBadgeAndCoins()
     {
         Start();
         C.earnMoney(250);
@@ -200,7 +200,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J06_Gift_TakenShownAndBackToGameOver()
+    public void Gift_TakenShownAndBackToGameOver()
     {
         Start();
         ToGameOver();
@@ -229,7 +229,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J07_Settings_VolumeFacebookAndLinks()
+    public void Settings_VolumeFacebookAndLinks()
     {
         Start();
         Do("click Canvas/Home/Settings", "wait 1.5", "slide Canvas/Settings/Volume 0.3");
@@ -250,7 +250,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J08_GameServices_ConnectButtonsAndIcon()
+    public void GameServices_ConnectButtonsAndIcon()
     {
         Start(); // the first launch signs in
         C.bestScore = 7;
@@ -282,7 +282,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J09_Achievements_SentFromPlay()
+    public void Achievements_SentFromPlay()
     {
         Start();
         Round(); // the first round: tutorial done
@@ -303,7 +303,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_SocialAndStoreLinks()
+    public void SocialAndStoreLinks()
     {
         Start();
         Do("click Canvas/Home/Share", "wait 0.6", "click Canvas/Home/Facebook", "wait 0.6", "click Canvas/Home/MoreGames", "wait 0.6");
@@ -323,7 +323,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_RewardedVideo()
+    public void RewardedVideo()
     {
         Start();
         ToGameOver();
@@ -347,7 +347,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_AppOfTheDay_IconCachedAndClick()
+    public void AppOfTheDay_IconCachedAndClick()
     {
         Start();
         Do("wait 1");
@@ -363,7 +363,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_RatePopUp_TextDontAskAgainBack()
+    public void RatePopUp_TextDontAskAgainBack()
     {
         Start();
         C._gamePlayed.val = 9;
@@ -391,7 +391,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_CloudSave_WrittenOnChangeMergedOnSignIn()
+    public void CloudSave_WrittenOnChangeMergedOnSignIn()
     {
         string dir2 = Path.Combine(Path.GetTempPath(), "balltest-" + Guid.NewGuid().ToString("N")), cloud = Path.Combine(dir2, "cloud");
         Start(1, null, cloud); // the first device; the slot is the service's, in the cloud folder
@@ -414,7 +414,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_ABTesting_GroupDrawnOnceAndTracked()
+    public void ABTesting_GroupDrawnOnceAndTracked()
     {
         Start();
         Assert.True(PlayerPrefs.HasKey("abtesting_group"));
@@ -423,7 +423,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_SceneBehaviours()
+    public void SceneBehaviours()
     {
         Start();
         Assert.Null(GameObject.Find("Canvas/Home/GameCenter"));   // KillMeIfNecessary (Android)
@@ -497,7 +497,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_ColorHsl_ThemeColoursBothWays()
+    public void ColorHsl_ThemeColoursBothWays()
     {
         Start();
         // the scene builds each theme colour from HSL; read back, each gives its HSL and its colour again
