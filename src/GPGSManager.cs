@@ -113,7 +113,7 @@ public class GPGSManager : MonoBehaviour
 	{
 		achievements.interactable = false;
 		Color c = achievements.image.color;
-		// Dimmed is half of full (Connexion sets 1), however often it runs; the buttons stay
+		// Dimmed is half of full (Connexion sets 1); the buttons stay
 		// visible but stop taking clicks.
 		c.a = .5f;
 		achievements.image.color = c;
